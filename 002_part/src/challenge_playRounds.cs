@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class challenge_playRounds : challengeImplementation
+{
+    public static challenge_playRounds instance;
+
+    private void reward()
+    {
+
+    }
+
+    private void manualReward()
+    {
+
+    }
+
+    public void addChVal(float val)
+    {
+        increase(val);
+        calculatePercentage(reward, manualReward);
+    }
+
+    /// <summary>
+    /// Returns false and drops the value when no instance exists. Callers can call it without
+    /// checking for the challenge.
+    /// </summary>
+    public static bool Static_addChVal(float val)
+    {
+        if (instance != null)
+        {
+            instance.addChVal(val);
+            return true;
+        }
+        return false;
+    }
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    void OnDestroy()
+    {
+        instance = null;
+    }
+}
