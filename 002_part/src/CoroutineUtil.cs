@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-public static class CoroutineUtil2
+public static class CoroutineUtil
 {
     public static IEnumerator WaitForRealSeconds(float time)
     {

@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections;
+
+public class GameoverReward : MonoBehaviour
+{
+	public void testForReward () { }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections;
+
+public class GoodiesSpawner : MonoBehaviour
+{
+	public int maxFood = 3;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections;
+
+public class headBasedConfiguration : MonoBehaviour
+{
+	public GameObject[] bodyParts;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections;
+
+public class swipeToPlay : MonoBehaviour
+{
+	public void swipeOccured () { }
+}
