@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	static void Menu ()
+	{
+		Build.Camera(new Vector3(0, 20, 0), new Vector3(90, 0, 0));
+		MenuScreens();
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	static void MiniGame ()
+	{
+		Build.Camera(new Vector3(0, 20, 0), new Vector3(90, 0, 0));
+	}
+}
