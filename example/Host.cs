@@ -78,11 +78,18 @@ public static class Host
 	/// <summary>Clicks the active, interactable button of that name, as the event system does.</summary>
 	public static bool Click (string name)
 	{
-		Button b = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.name == name && x.IsInteractable());
+		Button b = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.name == name && x.IsInteractable() && OnShownCanvas(x));
 		if (b == null) return false;
 		b.onClick.Invoke();
 		Engine.Frame();
 		return true;
+	}
+
+	/// <summary>A disabled canvas neither draws nor takes clicks.</summary>
+	static bool OnShownCanvas (Component c)
+	{
+		Canvas canvas = c.GetComponentInParent<Canvas>();
+		return canvas == null || canvas.enabled;
 	}
 
 	public static bool Toggle (string name)
@@ -107,7 +114,7 @@ public static class Host
 	public static string Show ()
 	{
 		var sb = new StringBuilder("scene: " + SceneManager.GetActiveScene().name);
-		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled))
+		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && OnShownCanvas(t)))
 			sb.Append("\n" + t.name + ": " + t.text);
 		if (moveHead.instance != null)
 		{
