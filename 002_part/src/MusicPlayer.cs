@@ -67,9 +67,9 @@ public class MusicPlayer : MonoBehaviour
         actualSource = lastSource = _audioSources[actualIndex];
         actualSource.volume = maxVolume;
 
-        StartCoroutine(multimediaTimer());
-
         songDuration = actualSource.clip.length;
+
+        StartCoroutine(multimediaTimer());
         actualSource.Play();
 
         if (loopSong)
@@ -89,8 +89,6 @@ public class MusicPlayer : MonoBehaviour
             now = Time.realtimeSinceStartup;
             songDuration -= (now - last);
 
-            if (loopSong == false)
-            {
                 // The switch starts fadeDuration before the clip ends, so the cross-fade finishes
                 // as the clip runs out.
                 if (songDuration < fadeDuration)
@@ -103,7 +101,6 @@ public class MusicPlayer : MonoBehaviour
                         Debug.LogWarning("An audioclip  is shorter than the fading time, this can cause strange sound behavior.");
                     }
                 }
-            }
 
             if (isFading)
             {

@@ -1,0 +1,209 @@
+using System.Collections.Generic;
+using System.Linq;
+using Lean;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ScreensTests
+{
+	/// <summary>The menu, past the first-start canvas.</summary>
+	static void Menu (bool keepPrefs = false)
+	{
+		Host.Start("directLoad", keepPrefs);
+		Host.Click("FirstStartDone");
+	}
+
+	static string Shown (string text)
+	{
+		return Host.Show().Split('\n').FirstOrDefault(l => l.StartsWith(text + ": "))?.Substring(text.Length + 2);
+	}
+
+	static T Get<T> (string name) where T : Component
+	{
+		return Object.FindObjectsOfType<T>().First(c => c.name == name);
+	}
+
+	[Fact]
+	public void FramerateToggleSetsThirtyOrSixtyAndIsKept ()
+	{
+		Menu();
+		Assert.Equal(60, Application.targetFrameRate);
+		Host.Toggle("FramerateToggle");
+		Assert.Equal(30, Application.targetFrameRate);
+		Assert.Equal("30 FPS", Shown("Framerate"));
+		Menu(true);
+		Assert.Equal(30, Application.targetFrameRate);
+		Assert.Equal("30 FPS", Shown("Framerate"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ShadowToggleSwitchesTheLightAndIsKept ()
+	{
+		Menu();
+		Host.Toggle("ShadowsToggle");
+		Assert.Equal(LightShadows.Hard, Object.FindObjectOfType<Light>().shadows);
+		Assert.Equal("ON", Shown("Shadows"));
+		Menu(true);
+		Assert.Equal(LightShadows.Hard, Object.FindObjectOfType<Light>().shadows);
+		Host.Toggle("ShadowsToggle");
+		Assert.Equal(LightShadows.None, Object.FindObjectOfType<Light>().shadows);
+		Assert.Equal("OFF", Shown("Shadows"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	static void StartWithSystemLanguage (SystemLanguage language, bool keepPrefs = false)
+	{
+		Engine.Reset(!keepPrefs);
+		Application.systemLanguage = language;
+		Scenes.Register();
+		Engine.LoadScene("directLoad");
+		Engine.Frame();
+		Host.Click("FirstStartDone");
+	}
+
+	[Fact]
+	public void LanguageStartsFromTheSystemOrTheDefaultCyclesAndIsKept ()
+	{
+		StartWithSystemLanguage(SystemLanguage.Japanese);
+		Assert.Equal("English", LeanLocalization.Instance.CurrentLanguage);
+		StartWithSystemLanguage(SystemLanguage.German);
+		Assert.Equal("German", LeanLocalization.Instance.CurrentLanguage);
+		Host.Click("NextLanguage");
+		Assert.Equal("French", LeanLocalization.Instance.CurrentLanguage);
+		Host.Click("NextLanguage");
+		Assert.Equal("English", LeanLocalization.Instance.CurrentLanguage);
+		Assert.Equal(0, PlayerPrefs.GetInt("languageID"));
+		StartWithSystemLanguage(SystemLanguage.German, true);
+		Assert.Equal("English", LeanLocalization.Instance.CurrentLanguage);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ResolutionStepsThroughPresetsAndNativeWrappingAndIsKept ()
+	{
+		Menu();
+		Host.Click("ResolutionUp");
+		Assert.Equal("540x960 LOW", Shown("Resolution") + " " + Shown("ResolutionPreset"));
+		Host.Click("ResolutionUp");
+		Host.Click("ResolutionUp");
+		Assert.Equal("1080x1920 FULL", Shown("Resolution") + " " + Shown("ResolutionPreset"));
+		Host.Click("ResolutionDown");
+		Assert.Equal("810x1440 MEDIUM", Shown("Resolution") + " " + Shown("ResolutionPreset"));
+		Assert.Equal(810, Screen.width);
+		Menu(true);
+		Assert.Equal(1440, Screen.height);
+		Assert.Equal("810x1440 MEDIUM", Shown("Resolution") + " " + Shown("ResolutionPreset"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void VolumeSliderSetsTheListenerVolume ()
+	{
+		Menu();
+		Host.Slide("Volume", 25);
+		Assert.Equal(0.25f, AudioListener.volume);
+		Host.Slide("Volume", 100);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ControlSchemeCyclesAndIsStored ()
+	{
+		Menu();
+		Assert.Equal("SWIPE", Shown("ControlScheme"));
+		Host.Click("ControlDown");
+		Assert.Equal("SWIPE NO BREAK", Shown("ControlScheme"));
+		Host.Click("ControlUp");
+		Host.Click("ControlUp");
+		Assert.Equal("LEFT / RIGHT", Shown("ControlScheme"));
+		Assert.Equal(1, PlayerPrefs.GetInt("ControlSheme"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void NextColourCyclesThePresetsOnTheImagesAndIsKept ()
+	{
+		Menu();
+		canvasImageColorManager colors = Object.FindObjectOfType<canvasImageColorManager>();
+		Host.Click("NextColor");
+		Assert.All(colors.dependentImages, i => Assert.Equal(colors.preSetColors[1], i.color));
+		Host.Click("NextColor");
+		Host.Click("NextColor");
+		Assert.All(colors.dependentImages, i => Assert.Equal(colors.preSetColors[0], i.color));
+		Host.Click("NextColor");
+		Menu(true);
+		colors = Object.FindObjectOfType<canvasImageColorManager>();
+		Assert.All(colors.dependentImages, i => Assert.Equal(colors.preSetColors[1], i.color));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void MusicCrossFadesToTheNextClipLoopsAndStopsWhileDisabled ()
+	{
+		Host.Start("Intro");
+		MusicPlayer player = Object.FindObjectOfType<MusicPlayer>();
+		AudioSource[] songs = player._audioSources;
+		Assert.True(songs[0].isPlaying && !songs[1].isPlaying);
+		Host.Wait(93.2f);
+		Assert.True(songs[0].isPlaying && songs[1].isPlaying && songs[1].volume < 1f && songs[0].volume > 0f);
+		Host.Wait(2.5f);
+		Assert.True(!songs[0].isPlaying && songs[1].isPlaying && songs[1].volume == 1f);
+		player.loopSong = true;
+		Host.Wait(76.5f);
+		Assert.True(songs[1].isPlaying && songs[1].volume < 1f && !songs[0].isPlaying);
+		Host.Wait(2.5f);
+		Assert.Equal(1f, songs[1].volume);
+		player.enabled = false;
+		Assert.False(songs[1].isPlaying);
+		player.enabled = true;
+		Assert.True(songs[1].isPlaying);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void FeedbackAndRateOpenTheMailAndStoreAddresses ()
+	{
+		Menu();
+		Host.Click("Feedback");
+		Host.Click("Rate");
+		Assert.Equal(new[] { "mailto:support@studio.example?subject=Hungry%20Eaters%20Feedback&body=Hi%2C", "market://details?id=com.studio.example.snake" }, Application.openedURLs);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void XpBarFillsCountingEachLevelUpThenCatchesTheFrontBarUp ()
+	{
+		Menu();
+		XpBarControl bar = Object.FindObjectOfType<XpBarControl>();
+		bar.setXpBarValues(0.5f, 0.25f, 3, 5);
+		bar.startXpBarFilling();
+		var levels = new List<string>();
+		for (int i = 0; i < 60 * 30 && bar.isFilling; i++)
+		{
+			Engine.Frame();
+			if (levels.LastOrDefault() != Shown("XpLevel")) levels.Add(Shown("XpLevel"));
+		}
+		Assert.Equal(new[] { "3", "4", "5" }, levels);
+		Assert.Equal(0.25f, bar.backgroundSlider.value, 3);
+		Assert.Equal(0.25f, bar.foregroundSlider.value, 3);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void FirstStartShowsItsCanvasOnceAndDefaultKeysNeverOverwrite ()
+	{
+		Host.Start("directLoad");
+		Assert.Equal("Swipe to steer, eat to grow", Shown("Welcome"));
+		Assert.Null(Shown("Framerate"));
+		Assert.True(PlayerPrefs.HasKey("actualColorIndex"));
+		Host.Click("FirstStartDone");
+		Host.Click("NextColor");
+		Host.Start("directLoad", true);
+		Assert.Null(Shown("Welcome"));
+		Assert.Equal("60 FPS", Shown("Framerate"));
+		Assert.Equal(1, PlayerPrefs.GetInt("actualColorIndex"));
+		Assert.Empty(Engine.exceptions);
+	}
+}
