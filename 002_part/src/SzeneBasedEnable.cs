@@ -5,11 +5,14 @@ public class SzeneBasedEnable : MonoBehaviour {
 
     public GameObject __toEnableGameobject;
     public string toEnableTag = "AchievmentsCanvas";
+    // Hidden on leaving the scene, the object is inactive, which the tag search does not find.
+    private static GameObject hiddenGameobject;
 
     // Use this for initialization
     void Awake()
     {
         __toEnableGameobject = GameObject.FindGameObjectWithTag(toEnableTag);
+        if (__toEnableGameobject == null) __toEnableGameobject = hiddenGameobject;
 
         if (__toEnableGameobject != null)
         {
@@ -24,6 +27,7 @@ public class SzeneBasedEnable : MonoBehaviour {
         if (__toEnableGameobject != null)
         {
             __toEnableGameobject.SetActive(false);
+            hiddenGameobject = __toEnableGameobject;
         }
 
     }

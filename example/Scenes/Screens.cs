@@ -13,6 +13,9 @@ public static partial class Scenes
 		Build.Add<defaultPlayerPrefsKey>(Build.Obj("DefaultKeys"), d => { d.key = "actualColorIndex"; d.value = "0"; });
 		Light light = Build.Add<Light>(Build.Obj("Directional Light"));
 		Build.Add<SzeneBasedEnable>(Build.Obj("AchievementsEnabler"));
+		// The lasting claim buttons credit the menu's coin counter.
+		foreach (ingameAchievement a in Object.FindObjectsOfType<ingameAchievement>())
+			a.collectAchievementReward.GetComponent<claimAchievementReward>().mc = Object.FindObjectOfType<MoneyCounter>();
 
 		GameObject settings = Build.Canvas("Settings");
 		Transform s = settings.transform;
@@ -99,5 +102,26 @@ public static partial class Scenes
 			m._audioSources = songs;
 			typeof(MusicPlayer).GetField("fadeDuration", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(m, 2f);
 		});
+
+		// Each achievement's line on the achievements canvas gets its claim button, shown while a reward waits.
+		ingameAchievement[] achievements = Object.FindObjectsOfType<ingameAchievement>();
+		foreach (ingameAchievement a in achievements)
+		{
+			Transform line = a.achivementNameText.transform.parent;
+			Button claim = Build.Button(line.name + "Claim", line);
+			claim.onClick.AddListener(Build.Add<claimAchievementReward>(claim.gameObject, c => c.achievement = a).claim);
+			claim.gameObject.SetActive(false);
+			a.collectAchievementReward = claim;
+		}
+		if (achievements.Length == 0) return; // TEMP until the level work with the achievements is merged
+		// On the achievements' holder, which stays active while their canvas is hidden in a level.
+		GameObject badge = Build.Obj("RewardBadge", GameObject.FindGameObjectWithTag("AchievmentsCanvas").transform);
+		Build.Add<achivement_notifier>(achievements[0].gameObject, n =>
+		{
+			n.achievementsToTest = achievements;
+			n.notificationObject = badge;
+			n.notificationText = Build.Text("UnclaimedRewards", badge.transform);
+		});
+		badge.SetActive(false);
 	}
 }
