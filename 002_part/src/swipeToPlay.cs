@@ -1,7 +1,17 @@
 using UnityEngine;
 using System.Collections;
 
+/// <summary>
+/// The first input starts the round; the head moves while ExitScript.isRunning.
+/// </summary>
 public class swipeToPlay : MonoBehaviour
 {
-	public void swipeOccured () { }
+	private bool started;
+
+	public void swipeOccured ()
+	{
+		if (started) return;
+		started = true;
+		ExitScript.setRunning();
+	}
 }
