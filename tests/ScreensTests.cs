@@ -118,7 +118,10 @@ public class ScreensTests
 		Host.Click("ControlUp");
 		Host.Click("ControlUp");
 		Assert.Equal("LEFT / RIGHT", Shown("ControlScheme"));
-		Assert.Equal(1, PlayerPrefs.GetInt("ControlSheme"));
+		Load("Level1");
+		Host.Mouse(new Vector2(880, 200), new Vector2(880, 200));
+		Host.Wait(0.5f);
+		Assert.EndsWith("direction (1, 0)", Host.Show());
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -136,6 +139,10 @@ public class ScreensTests
 		Menu(true);
 		colors = Object.FindObjectOfType<canvasImageColorManager>();
 		Assert.All(colors.dependentImages, i => Assert.Equal(colors.preSetColors[1], i.color));
+		Load("Level1");
+		levelBasedUIcolors level = Object.FindObjectOfType<levelBasedUIcolors>();
+		Assert.NotEmpty(level.dependentImages);
+		Assert.All(level.dependentImages, i => Assert.Equal(level.imageColor, i.color));
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -204,6 +211,44 @@ public class ScreensTests
 		Assert.Null(Shown("Welcome"));
 		Assert.Equal("60 FPS", Shown("Framerate"));
 		Assert.Equal(1, PlayerPrefs.GetInt("actualColorIndex"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	static void Load (string scene)
+	{
+		UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+		Engine.Frame();
+		Engine.Frame();
+	}
+
+	static void CoinAtTheHead ()
+	{
+		var coin = new GameObject("Coin");
+		coin.tag = "Coin";
+		coin.AddComponent<BoxCollider>().isTrigger = true;
+		coin.transform.position = moveHead.instance.transform.position;
+		Engine.Frame();
+	}
+
+	[Fact]
+	public void TheFeaturedLevelOfTheDayShowsItsBadgeAndPaysCoinsTwice ()
+	{
+		Host.Start("Intro");
+		Load("directLoad");
+		Load("Level1");
+		Host.Wait(0.2f);
+		Assert.NotNull(Shown("FeaturedLevel"));
+		CoinAtTheHead();
+		Assert.Equal("2", Shown("coins"));
+		// Another level stored as today's: it stays featured all day, and Level1 pays once.
+		SecurePlayerPrefs.SetString("lastFreaturedMap", "Level2", true);
+		Host.Start("Intro", true);
+		Load("directLoad");
+		Load("Level1");
+		Host.Wait(0.2f);
+		Assert.Null(Shown("FeaturedLevel"));
+		CoinAtTheHead();
+		Assert.Equal("1", Shown("coins"));
 		Assert.Empty(Engine.exceptions);
 	}
 }

@@ -138,6 +138,7 @@ public static partial class Scenes
 		Build.Add<ExitScript>(Build.Obj("ExitScript"), e => { e.PauseButton = pause.gameObject; e.PausedGame = paused; });
 
 		Controls(head, stp);
+		LevelScreens(ui);
 	}
 
 	/// <summary>controlManager with every control scheme; the stored one steers.</summary>

@@ -90,6 +90,19 @@ public static partial class Scenes
 		Build.Button("FirstStartDone", first.transform, () => { foreach (Canvas c in screens) c.enabled = true; first.enabled = false; });
 	}
 
+	/// <summary>A level's screen parts, made last in the level on its UI canvas: the featured-level badge and the level's colour.</summary>
+	static void LevelScreens (Transform ui)
+	{
+		GameObject featured = Build.Text("FeaturedLevel", ui, "FEATURED LEVEL: COINS x2").gameObject;
+		featured.SetActive(false);
+		Build.Add<activateObjectIfFeatured>(ui.gameObject, a => a.activateOnFeatured = new[] { featured });
+		Build.Add<levelBasedUIcolors>(ui.gameObject, l =>
+		{
+			l.imageColor = new Color(0.4f, 0.8f, 0.3f);
+			l.dependentImages = ui.GetComponentsInChildren<Image>(true);
+		});
+	}
+
 	/// <summary>The screens' lasting objects (music, achievements canvas), made with the intro's dontDestroy objects.</summary>
 	static void ScreensLasting ()
 	{
@@ -113,7 +126,6 @@ public static partial class Scenes
 			claim.gameObject.SetActive(false);
 			a.collectAchievementReward = claim;
 		}
-		if (achievements.Length == 0) return; // TEMP until the level work with the achievements is merged
 		// On the achievements' holder, which stays active while their canvas is hidden in a level.
 		GameObject badge = Build.Obj("RewardBadge", GameObject.FindGameObjectWithTag("AchievmentsCanvas").transform);
 		Build.Add<achivement_notifier>(achievements[0].gameObject, n =>
