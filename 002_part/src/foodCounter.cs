@@ -8,15 +8,19 @@ public class foodCounter : MonoBehaviour
     /// persists across scene loads.
     /// </summary>
     public static int Count;
+    bool counted;
 
     public void Start()
     {
         Count += 1;
+        counted = true;
     }
 
     public void OnDestroy()
     {
-        Count -= 1;
+        // Food destroyed before its Start was never counted.
+        if (counted)
+            Count -= 1;
     }
 
 }
