@@ -259,32 +259,39 @@ namespace UnityEngine
 
 	public class Mesh : Object
 	{
-		public Vector3[] vertices = new Vector3[0], normals = new Vector3[0];
-		public Vector2[] uv = new Vector2[0];
-		public int[] triangles = new int[0];
-		public BoneWeight[] boneWeights = new BoneWeight[0];
-		public Matrix4x4[] bindposes = new Matrix4x4[0];
+		// As in the engine, the arrays are copied in and out.
+		Vector3[] v = new Vector3[0], n = new Vector3[0];
+		Vector2[] u = new Vector2[0];
+		int[] t = new int[0];
+		BoneWeight[] w = new BoneWeight[0];
+		Matrix4x4[] bp = new Matrix4x4[0];
+		public Vector3[] vertices { get { return (Vector3[])v.Clone(); } set { v = (Vector3[])value.Clone(); } }
+		public Vector3[] normals { get { return (Vector3[])n.Clone(); } set { n = (Vector3[])value.Clone(); } }
+		public Vector2[] uv { get { return (Vector2[])u.Clone(); } set { u = (Vector2[])value.Clone(); } }
+		public int[] triangles { get { return (int[])t.Clone(); } set { t = (int[])value.Clone(); } }
+		public BoneWeight[] boneWeights { get { return (BoneWeight[])w.Clone(); } set { w = (BoneWeight[])value.Clone(); } }
+		public Matrix4x4[] bindposes { get { return (Matrix4x4[])bp.Clone(); } set { bp = (Matrix4x4[])value.Clone(); } }
 		public Bounds bounds;
 		public void RecalculateBounds ()
 		{
-			if (vertices.Length == 0) { bounds = new Bounds(); return; }
-			var b = new Bounds(vertices[0], Vector3.zero);
-			foreach (Vector3 v in vertices) b.Encapsulate(v);
+			if (v.Length == 0) { bounds = new Bounds(); return; }
+			var b = new Bounds(v[0], Vector3.zero);
+			foreach (Vector3 p in v) b.Encapsulate(p);
 			bounds = b;
 		}
 		public void RecalculateNormals ()
 		{
-			var n = new Vector3[vertices.Length];
-			for (int i = 0; i + 2 < triangles.Length; i += 3)
+			var sum = new Vector3[v.Length];
+			for (int i = 0; i + 2 < t.Length; i += 3)
 			{
-				Vector3 f = Vector3.Cross(vertices[triangles[i + 1]] - vertices[triangles[i]], vertices[triangles[i + 2]] - vertices[triangles[i]]);
-				for (int k = 0; k < 3; k++) n[triangles[i + k]] += f;
+				Vector3 f = Vector3.Cross(v[t[i + 1]] - v[t[i]], v[t[i + 2]] - v[t[i]]);
+				for (int k = 0; k < 3; k++) sum[t[i + k]] += f;
 			}
-			normals = n.Select(v => v.normalized).ToArray();
+			n = sum.Select(x => x.normalized).ToArray();
 		}
 		internal Mesh Copy ()
 		{
-			return new Mesh { name = name, vertices = (Vector3[])vertices.Clone(), normals = (Vector3[])normals.Clone(), uv = (Vector2[])uv.Clone(), triangles = (int[])triangles.Clone(), boneWeights = (BoneWeight[])boneWeights.Clone(), bindposes = (Matrix4x4[])bindposes.Clone(), bounds = bounds };
+			return new Mesh { name = name, vertices = v, normals = n, uv = u, triangles = t, boneWeights = w, bindposes = bp, bounds = bounds };
 		}
 	}
 

@@ -1,0 +1,186 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The components that no scene of the game holds, through their public calls.</summary>
+public class ExtrasTests
+{
+	static void Fresh ()
+	{
+		Engine.Reset();
+		Build.Camera(new Vector3(0, 20, 0), new Vector3(90, 0, 0));
+	}
+
+	[Fact]
+	public void JoystickFollowsADragInsideTheFieldAndEasesBack ()
+	{
+		Fresh();
+		RectTransform field = Build.Rect("JoystickField", null, new Vector2(500, 500), new Vector2(400, 400));
+		Build.Rect("JoystickBorder", field, new Vector2(500, 500), new Vector2(100, 100)).gameObject.AddComponent<Image>();
+		Build.Rect("Joystick", field, new Vector2(500, 500), new Vector2(50, 50)).gameObject.AddComponent<Image>();
+		var stick = field.gameObject.AddComponent<touchJoystickField>();
+		stick.JoystickRadius = 50;
+		Engine.Frame();
+
+		Input.PressMouse(0, new Vector2(500, 500));
+		Engine.Frame();
+		Input.MoveMouse(new Vector2(580, 560));
+		Engine.Frame();
+		Assert.Equal(0.8f, stick.axis.x, 3);
+		Assert.Equal(0.6f, stick.axis.y, 3);
+		Assert.True(new Vector3(40, 30, 0) == stick.Joystick.localPosition);
+
+		Input.ReleaseMouse(0);
+		Engine.Frame();
+		float eased = stick.axis.magnitude;
+		Assert.InRange(eased, 0.01f, 0.95f);
+		Engine.Run(2);
+		Assert.True(stick.axis.magnitude < 0.001f);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	static GameObject MeshObject (string name)
+	{
+		var go = new GameObject(name);
+		var child = Build.Obj("Mesh", go.transform);
+		var mesh = new Mesh { vertices = new[] { new Vector3(-1, 0, -2), new Vector3(1, 0, -2), new Vector3(-1, 0, 2), new Vector3(1, 0, 2) },
+			uv = new Vector2[4], triangles = new[] { 0, 2, 1, 1, 2, 3 } };
+		mesh.RecalculateBounds();
+		child.AddComponent<MeshFilter>().sharedMesh = mesh;
+		child.AddComponent<MeshRenderer>();
+		return go;
+	}
+
+	[Fact]
+	public void MeshBendBendsACopyLeftOrRightAndStraightensIt ()
+	{
+		Fresh();
+		var go = MeshObject("Segment");
+		var bend = go.AddComponent<meshBend>();
+		Engine.Frame();
+		MeshFilter[] filters = go.GetComponentsInChildren<MeshFilter>();
+		Assert.Equal(2, filters.Length);
+		Assert.False(filters[0].GetComponent<MeshRenderer>().enabled);
+		Vector3[] straight = filters[0].mesh.vertices;
+
+		bend.doBend(1);
+		Vector3[] right = filters[1].mesh.vertices;
+		bend.doBend(-1);
+		Vector3[] left = filters[1].mesh.vertices;
+		Assert.NotEqual(straight, right);
+		Assert.Equal(right, left);
+		Assert.True(new Vector3(-6.5f, 0, 0) == filters[1].transform.localPosition);
+		bend.doBend(0);
+		Assert.Equal(straight, filters[1].mesh.vertices);
+		Assert.True(Vector3.zero == filters[1].transform.localPosition);
+	}
+
+	[Fact]
+	public void BezierDeformMeshFollowsItsHandlesCurveAndSetsUpTheBones ()
+	{
+		Fresh();
+		var go = MeshObject("Deformed");
+		go.GetComponentInChildren<MeshFilter>().gameObject.AddComponent<SkinnedMeshRenderer>();
+		var h1 = Build.Add<bezierMesh3dHandle>(Build.Obj("p12", null, new Vector3(0, 0, 10)));
+		var h2 = Build.Add<bezierMesh3dHandle>(Build.Obj("p23", null, new Vector3(0, 0, -10)));
+		var deform = go.AddComponent<BezierDeformMesh>();
+		deform.p12 = h1; deform.p23 = h2;
+		deform.start = h1.transform; deform.stop = h2.transform;
+		Engine.Frame();
+		Engine.Frame();
+		MeshFilter target = go.GetComponentsInChildren<MeshFilter>()[1];
+		// The vertices at z = -2 go to the curve's start (p23.p1), those at z = 2 to its end (p12.p1).
+		Assert.Equal(-10f, target.mesh.vertices[0].z, 3);
+		Assert.Equal(10f, target.mesh.vertices[3].z, 3);
+
+		deform.doBoneStuff = true;
+		Engine.Frame();
+		var skin = go.GetComponentInChildren<SkinnedMeshRenderer>();
+		Assert.Equal(new[] { h2.transform, h1.transform }, skin.bones);
+		Assert.Equal(new[] { 0, 0, 1, 1 }, skin.sharedMesh.boneWeights.Select(w => w.boneIndex0));
+		Assert.Equal(2, skin.sharedMesh.bindposes.Length);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void BodyCounterCountsTheCountedBodiesWhileTheyLive ()
+	{
+		Fresh();
+		BodyCounter.bodyCount = 0;
+		var counted = Build.Add<BodyCounter>(Build.Obj("A"), b => b.countMe = true);
+		Build.Add<BodyCounter>(Build.Obj("B"));
+		Engine.Frame();
+		Assert.Equal(1, BodyCounter.bodyCount);
+		Object.Destroy(counted.gameObject);
+		Engine.Frame();
+		Assert.Equal(0, BodyCounter.bodyCount);
+	}
+
+	[Fact]
+	public void StaticPlayerStatsRaisesAndKeepsTheMultipliers ()
+	{
+		Fresh();
+		Assert.Equal(1, StaticPlayerStats.loadCoinMultiplier());
+		Assert.Equal(2, StaticPlayerStats.increaseCoinMultiplier(2));
+		StaticPlayerStats.setScoreMultiplier(1.5f);
+		Assert.Equal(2, StaticPlayerStats.loadCoinMultiplier());
+		Assert.Equal(1.5f, StaticPlayerStats.loadScoreMultiplier());
+		// A factor of 1 changes nothing; a lower score multiplier isn't saved.
+		Assert.Equal(2, StaticPlayerStats.increaseCoinMultiplier(1));
+		StaticPlayerStats.setScoreMultiplier(1.2f);
+		Assert.Equal(1.5f, StaticPlayerStats.loadScoreMultiplier());
+	}
+
+	static T Challenge<T> (bool active) where T : challengeImplementation
+	{
+		Fresh();
+		var go = new GameObject("Challenges");
+		T c = go.AddComponent<T>();
+		go.AddComponent<ChallengeTimer>();
+		c._cState.numberToReach = 2;
+		c._challengeProgressTexts.challengeProgressValue = Build.Text("progress", null);
+		Engine.Frame();
+		c.resetCallenge();
+		if (active) c.setActive();
+		return c;
+	}
+
+	[Fact]
+	public void ChallengeVariantsCountOnlyWhileActiveAndComplete ()
+	{
+		var rounds = Challenge<Challenge_Rounds>(true);
+		rounds.gameoverCount();
+		Assert.Equal(1, rounds._cState.__numberReached);
+		var coins = Challenge<challenge_CoinCollector>(false);
+		coins.coinCollect();
+		Assert.Equal(0, coins._cState.__numberReached);
+
+		var distance = Challenge<challenge_DriveDistance>(true);
+		distance.DistanceIncrease();
+		distance.DistanceIncrease();
+		Assert.True(distance._cState.isCompleted);
+		Assert.Equal("2/2", distance._challengeProgressTexts.challengeProgressValue.text);
+
+		var powerups = Challenge<challenge_Powerups>(true);
+		powerups.boosted();
+		powerups.timeslowed();
+		Assert.Equal(0, powerups._cState.__numberReached);
+		powerups.bombed();
+		Assert.Equal(1, powerups._cState.__numberReached);
+		powerups.boosted(); powerups.timeslowed(); powerups.bombed();
+		Assert.True(powerups._cState.isCompleted);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void CollectableUnlockListsItsCollectablesFoundOrLocked ()
+	{
+		Fresh();
+		var first = Build.Add<CollectableConf>(Build.Obj("C1"), c => { c.name = "shell"; c.number = 1; });
+		var second = Build.Add<CollectableConf>(Build.Obj("C2"), c => { c.name = "shell"; c.number = 2; });
+		var unlock = Build.Add<CollectableUnlock>(Build.Obj("Collectables"), u => u.collectables = new[] { first, second });
+		second.unlock();
+		Assert.Equal(new[] { false, true }, unlock.getCollectables().Select(c => c.isCollected()));
+	}
+}
