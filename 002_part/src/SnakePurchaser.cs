@@ -86,6 +86,13 @@ public class SnakePurchaser : MonoBehaviour, IStoreListener
     {
     }
 
+    // The store's listener is this object: a menu loaded again initializes anew with its own.
+    void OnDestroy()
+    {
+        m_StoreController = null;
+        m_StoreExtensionProvider = null;
+    }
+
     public SnakePurchaseItem[] SnakePurchaseItems;
     public void InitializePurchasing(SnakePurchaseItem[] items)
     {

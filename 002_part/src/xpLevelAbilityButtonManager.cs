@@ -5,5 +5,13 @@ public class xpLevelAbilityButtonManager : MonoBehaviour
 {
 	public bool __randomAbilityUnlockSuccessfull;
 
-	public void enableInfo (bool show) { }
+	public GameObject info;
+
+	public void enableInfo (bool show)
+	{
+		if (info != null)
+		{
+			info.SetActive(show);
+		}
+	}
 }

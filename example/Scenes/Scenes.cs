@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>The game's scenes in build order, each made by its builder as the engine would load its scene file.</summary>
 public static partial class Scenes
 {
-	public const string First = "Level1";
+	public const string First = "Intro";
 
 	public static void Register ()
 	{
