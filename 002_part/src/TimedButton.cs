@@ -42,9 +42,7 @@ public class TimedButton : MonoBehaviour {
 			targetDate = System.DateTime.FromBinary (tempDate); 
 			restTime = targetDate.Subtract (currentDate);
 
-			if (restTime.TotalSeconds < 0d) {
-				__buttonEnabled = true;
-			}
+			__buttonEnabled = restTime.TotalSeconds < 0d;
 		}
 		else
 		{

@@ -16,8 +16,13 @@ public static partial class Scenes
 	static GameObject[] Heads ()
 	{
 		var heads = new GameObject[characters.Length];
+		GameObject segment = Build.Prefab("BodySegment", go => { });
 		for (int i = 0; i < heads.Length; i++)
-			heads[i] = Build.Prefab(characters[i].SnakeName, go => Build.Add<headBasedConfiguration>(go, h => h.bodyParts = new GameObject[0]));
+			heads[i] = Build.Prefab(characters[i].SnakeName, go =>
+			{
+				Build.Add<Animator>(go);
+				Build.Add<headBasedConfiguration>(go, h => h.bodyParts = new[] { segment });
+			});
 		return heads;
 	}
 
