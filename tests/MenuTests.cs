@@ -24,19 +24,30 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ASwipeSettlesOnTheNextOrPreviousCharacter ()
+	public void ASwipeSettlesOnACharacterThatPlayTakesIntoTheLevel ()
 	{
-		Host.Start("directLoad");
+		Engine.Reset();
+		SecurePlayerPrefs.SetString("unlockedPlayers", "Snake;Viper;", true);
+		Host.Start("directLoad", true);
 		Assert.Equal("Snake", Text("snakeName"));
 		Host.Mouse(new Vector2(300, 900), new Vector2(400, 900));
 		Host.Wait(3);
-		Assert.Equal("Viper", Text("snakeName"));
+		Host.Mouse(new Vector2(300, 900), new Vector2(400, 900));
+		Host.Wait(3);
+		Assert.Equal("Cobra", Text("snakeName"));
 		Assert.Equal("locked", Text("snakeState"));
 		Assert.True(Object.FindObjectOfType<PlayerSelector>().isSelectionStable());
 		Host.Mouse(new Vector2(400, 900), new Vector2(300, 900));
 		Host.Wait(3);
-		Assert.Equal("Snake", Text("snakeName"));
-		Assert.Equal("Snake", preGameManager.selectedObject.name);
+		Assert.Equal("Viper", Text("snakeName"));
+		Assert.True(Host.Click("play"));
+		Host.Wait(0.5f);
+		Assert.Equal("Level1", SceneManager.GetActiveScene().name);
+		// Food two cells ahead: the new segment is Viper's.
+		Object.Instantiate(Object.FindObjectOfType<GoodiesSpawner>().food, new Vector3(0, 0, 2), Quaternion.identity);
+		Host.Key(KeyCode.UpArrow);
+		Host.Wait(1);
+		Assert.NotNull(GameObject.Find("ViperBody(Clone)"));
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -60,7 +71,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void AnOwnedCharacterRunsTheAbilityLotteryAndFailsWhenThatIsOwnedToo ()
+	public void AnOwnedCharacterRunsTheAbilityLotteryWhoseAbilitiesCountInTheLevel ()
 	{
 		Engine.Reset();
 		SecurePlayerPrefs.SetString("unlockedPlayers", "Snake;Viper;Cobra;", true);
@@ -73,6 +84,11 @@ public class MenuTests
 		Assert.Equal(1, GameObject.Find("fxOnFail").GetComponent<ParticleSystem>().playCount);
 		Assert.Equal(1, PlayerPrefs.GetInt("failcnt"));
 		Assert.Equal("random ability", Text("newAbility"));
+		// The owned abilities count in the next level.
+		Assert.True(Host.Click("play"));
+		Host.Wait(0.5f);
+		Assert.Equal(1, xpLevelingExecuter.additionaAbilityCoins);
+		Assert.True(xpLevelingExecuter.speedupGluttonyEnabled && xpLevelingExecuter.obstacleScoreMultiplier);
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -90,6 +106,48 @@ public class MenuTests
 		finally { UnityPurchasing.payAnswer = false; }
 		Assert.Equal("Snake;Dragon;", Unlocked());
 		Assert.Equal("unlocked", Text("snakeState"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void EscapePausesTheRoundAndLeadsBackToTheMenuWithTheRoundsCoins ()
+	{
+		Host.Start("directLoad");
+		Assert.True(Host.Click("play"));
+		Host.Wait(0.5f);
+		Host.Key(KeyCode.UpArrow);
+		Host.Key(KeyCode.Escape);
+		Assert.True(PauseScript.instance.paused);
+		Assert.NotNull(GameObject.Find("PausedPanel"));
+		Host.Key(KeyCode.Escape);
+		Assert.Equal("directLoad", SceneManager.GetActiveScene().name);
+		Assert.True(Host.Click("play"));
+		Host.Wait(0.5f);
+		// A coin at (1, -1), taken right then down; then the wall.
+		Object.Instantiate(Object.FindObjectOfType<CoinAndStuffSpawner>().objectsToSpawn.First(o => o.name == "Coin"), new Vector3(1, 0, -1), Quaternion.identity);
+		Host.Key(KeyCode.RightArrow);
+		Host.Wait(0.1f);
+		Host.Key(KeyCode.DownArrow);
+		Host.Wait(3);
+		Assert.True(Gameovermanager.gameover);
+		Host.Key(KeyCode.Escape);
+		Host.Wait(0.5f);
+		Assert.Equal("directLoad", SceneManager.GetActiveScene().name);
+		// Level1 is the day's featured level: the coin counts twice.
+		Assert.Equal("2", Text("coins"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ARoundThatLeavesALotteryHintsAtIt ()
+	{
+		Host.Start("Level1");
+		CoinBank.addCoins(100);
+		Host.Key(KeyCode.RightArrow);
+		Host.Wait(2);
+		Assert.True(Gameovermanager.gameover);
+		Host.Wait(2);
+		Assert.Equal(new[] { "lottery", "lottery" }, GameObject.Find("menu").GetComponent<Animator>().triggers);
 		Assert.Empty(Engine.exceptions);
 	}
 }

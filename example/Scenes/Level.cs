@@ -100,7 +100,7 @@ public static partial class Scenes
 		GameObject retry = Loader("Level1"), toMenu = Loader("directLoad");
 		Build.Button("retry", over.transform, () => retry.SetActive(true));
 		Button menu = Build.Button("menu", over.transform, () => toMenu.SetActive(true));
-		Build.Add<TestForPossibleLotterie>(menu.gameObject, t => t.lotteriePossibleButtonAnimator = Build.Add<Animator>(menu.gameObject));
+		Build.Add<TestForPossibleLotterie>(ui.gameObject, t => t.lotteriePossibleButtonAnimator = Build.Add<Animator>(menu.gameObject));
 		GameObject challenge = Build.Obj("ChallengePanel", over.transform);
 		GameObject reward = Build.Obj("rewardIcon", challenge.transform);
 		Build.Add<challenge_RevenueManager>(Build.Obj("ChallengeRevenue"), r =>
@@ -138,6 +138,8 @@ public static partial class Scenes
 		Build.Add<ExitScript>(Build.Obj("ExitScript"), e => { e.PauseButton = pause.gameObject; e.PausedGame = paused; });
 
 		Controls(head, stp);
+
+		LevelAbilities();
 	}
 
 	/// <summary>controlManager with every control scheme; the stored one steers.</summary>

@@ -12,31 +12,34 @@ public static partial class Scenes
 		new SnakePurchaseItem { SnakeName = "Dragon", isBuyable = true, purchaseKeyApple = "ios.dragon", purchaseKeyAndroid = "android.dragon", purchaseKeyWindows = "win.dragon" },
 	};
 
-	/// <summary>Each character's head prefab, with its body segments in headBasedConfiguration.</summary>
+	/// <summary>Each character's head prefab, with its body segments in headBasedConfiguration, and an Animator to eat in the mini-game.</summary>
 	static GameObject[] Heads ()
 	{
 		var heads = new GameObject[characters.Length];
-		GameObject segment = Build.Prefab("BodySegment", go => { });
 		for (int i = 0; i < heads.Length; i++)
-			heads[i] = Build.Prefab(characters[i].SnakeName, go =>
-			{
-				Build.Add<Animator>(go);
-				Build.Add<headBasedConfiguration>(go, h => h.bodyParts = new[] { segment });
-			});
+		{
+			heads[i] = SnakeHead(characters[i].SnakeName);
+			heads[i].AddComponent<Animator>();
+		}
 		return heads;
 	}
 
 	/// <summary>A button that switches on an object with autoLoad, which then loads its scene.</summary>
 	static Button LoadButton (string name, Transform parent, string scene)
 	{
-		GameObject loader = Build.Obj("load " + scene);
-		Build.Add<autoLoad>(loader, a => a.levelName = scene);
-		loader.SetActive(false);
+		GameObject loader = Loader(scene);
 		return Build.Button(name, parent, () => loader.SetActive(true));
+	}
+
+	/// <summary>The menu's part in a level: the abilities won in the lottery take effect there.</summary>
+	static void LevelAbilities ()
+	{
+		Build.Add<xpLevelingExecuter>(Build.Obj("xpLevelingExecuter"));
 	}
 
 	static void Menu ()
 	{
+		if (Object.FindObjectOfType<featuringController>() == null) Lasting();
 		Build.Camera(new Vector3(0, 20, 0), new Vector3(90, 0, 0));
 		Transform canvas = Build.Canvas("MenuCanvas").transform;
 
