@@ -104,17 +104,71 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void BodyCounterCountsTheCountedBodiesWhileTheyLive ()
+	public void TheBugIsSwitchedOnLaterAndCrawlsOnTheGroundTowardItsTarget ()
 	{
-		Fresh();
-		BodyCounter.bodyCount = 0;
-		var counted = Build.Add<BodyCounter>(Build.Obj("A"), b => b.countMe = true);
-		Build.Add<BodyCounter>(Build.Obj("B"));
+		Host.Start("Level1");
+		GameObject bug = GameObject.Find("BugTimer").GetComponent<enableAfterXseconds>().go;
+		bug.transform.position += Vector3.up * 2;
+		Host.Wait(19);
+		Assert.False(bug.activeSelf);
+		Host.Wait(1.5f);
+		Assert.True(bug.activeSelf);
+		float x = bug.transform.position.x;
+		Host.Wait(3);
+		Assert.True(bug.transform.position.x > x + 0.5f);
+		Assert.Equal(0f, bug.transform.position.y, 2);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheLevelsAnimationHelpersFireTheirTriggers ()
+	{
+		Host.Start("Level1");
+		Animator head = moveHead.instance.GetComponent<Animator>();
+		GameObject end = GameObject.Find("BugEnd");
+		GameObject bug = GameObject.Find("BugTimer").GetComponent<enableAfterXseconds>().go;
+		// Only a moving obstacle reaching the far side plays its effect there.
+		Build.Add<SphereCollider>(Build.Obj("Leaf", null, end.transform.position), c => c.isTrigger = true);
+		Host.Wait(4.5f);
+		Assert.Empty(head.triggers);
+		Assert.Empty(end.GetComponent<Animator>().triggers);
+		Host.Wait(120);
+		Assert.Equal(new[] { "trEnter" }, end.GetComponent<Animator>().triggers);
+		Assert.True(bug == null);
+		// Weights 3 and 1: blink comes more often.
+		int blinks = head.triggers.Count(t => t == "blink"), looks = head.triggers.Count(t => t == "look");
+		Assert.Equal(head.triggers.Count, blinks + looks);
+		Assert.InRange(looks, 1, blinks - 1);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void SmallHelpersDoTheirPartInTheLevel ()
+	{
+		Engine.Reset();
+		Screen.SetResolution(1920, 1080, true);
+		Scenes.Register();
+		Engine.LoadScene("Level1");
 		Engine.Frame();
-		Assert.Equal(1, BodyCounter.bodyCount);
-		Object.Destroy(counted.gameObject);
+		Assert.Equal(9, Camera.main.orthographicSize);
+		Assert.Equal(4, Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith("Stone") && t.position == new Vector3(-8, 0, -8)));
+		// The game-over panel mirrors the score.
+		scoreCounter.instance.addScore(5);
+		Host.Key(KeyCode.UpArrow);
+		Host.Wait(4);
+		Assert.Equal("5", Object.FindObjectsOfType<Text>().Single(t => t.name == "finalScore").text);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void LastingObjectsLiveOnAcrossASceneLoad ()
+	{
+		Host.Start("Level1");
+		featuringController featuring = Object.FindObjectOfType<featuringController>();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("directLoad");
 		Engine.Frame();
-		Assert.Equal(0, BodyCounter.bodyCount);
+		Assert.True(featuring != null);
+		Assert.True(Object.FindObjectOfType<bodyPartManager>() == null);
 	}
 
 	[Fact]

@@ -74,9 +74,11 @@ public class LevelTests
 		Host.Wait(0.5f);
 		GameObject food = FoodAt(0, 0, 2);
 		int foods = GameObject.FindGameObjectsWithTag("Food").Length;
+		int bodies = BodyCounter.bodyCount;
 		Host.Key(KeyCode.UpArrow);
 		Host.Wait(1);
 		Assert.True(food == null);
+		Assert.Equal(bodies + 1, BodyCounter.bodyCount);
 		Assert.Equal("1", Text("score"));
 		Assert.Equal("3/10", Text("body"));
 		Assert.Equal(foods, GameObject.FindGameObjectsWithTag("Food").Length);
@@ -101,6 +103,7 @@ public class LevelTests
 		Host.Wait(1.2f);
 		Assert.Equal("1/5", Text("body"));
 		Assert.Equal(0.3f / 1.1f, moveHead.instance.timePerSlot, 4);
+		Assert.Equal(new[] { "speedup" }, staticAnimatorTrigger.myAnimator.triggers);
 		Assert.Empty(Engine.exceptions);
 	}
 }

@@ -19,7 +19,13 @@ public static partial class Scenes
 			GameObject.FindGameObjectWithTag("AchievmentsCanvas").SetActive(false);
 		}
 		if (preGameManager.selectedObject == null) preGameManager.selectedObject = SnakeHead("Snake");
-		Build.Camera(new Vector3(0, 20, 0), new Vector3(90, 0, 0));
+		Camera camera = Build.Camera(new Vector3(0, 20, 0), new Vector3(90, 0, 0));
+		// Wider screens show more of the field.
+		Build.Add<ZoomOnRation>(camera.gameObject, z => z.cameraZoomConfig = new[] {
+			new RatioZoomHelper { start_ratio = 0, orthographicSize = 12 }, new RatioZoomHelper { start_ratio = 1, orthographicSize = 9 } });
+		Build.Add<BoxCollider>(Build.Obj("Ground", null, new Vector3(0, -0.5f, 0)), c => c.size = new Vector3(2 * fieldX + 10, 1, 2 * fieldZ + 10));
+		// Stones beside the field.
+		Build.Add<duplicate>(Build.Obj("Stones"), d => { d.original = Build.Obj("Stone", null, new Vector3(-fieldX - 3, 0, -fieldZ)); d.anzahl = 3; });
 
 		positionMap map = Build.Add<positionMap>(Build.Obj("PositionMap"));
 		Wall("WallLeft", new Vector3(-fieldX - 1, 0, 0), new Vector3(1, 1, 2 * fieldZ + 3));
@@ -51,11 +57,15 @@ public static partial class Scenes
 			t.bpm = bpm;
 			t.desintegrateBodyOnGameover = true;
 			t.collisionAnimator = Build.Add<Animator>(headObj);
+			// The head looks about now and then.
+			Build.Add<randomAnimatorTrigger>(headObj, r => { r.anim = t.collisionAnimator; r.startTime = 5; r.minTime = 2; r.maxTime = 4;
+				r.triggers = new[] { new ProbabilityString { trigger = "blink", probability = 3 }, new ProbabilityString { trigger = "look" } }; });
 		});
 
 		// The UI the round shows.
 		Transform ui = Build.Canvas("GameCanvas").transform;
-		Build.Add<scoreCounter>(Build.Obj("ScoreCounter"), s => s.scoreText = Build.Text("score", ui, "0"));
+		Text score = Build.Text("score", ui, "0");
+		Build.Add<scoreCounter>(Build.Obj("ScoreCounter"), s => s.scoreText = score);
 		Build.Add<MoneyCounter>(Build.Obj("MoneyCounter"), m => m.moneyText = new[] { Build.Text("coins", ui) });
 		Build.Add<BodyValueShow>(Build.Obj("BodyValueShow"), b => b.bodyText = Build.Text("body", ui));
 		Build.Add<staticAnimatorTrigger>(Build.Obj("SceneAnimator"), s => s.sceneAnimator = Build.Add<Animator>(s.gameObject));
@@ -86,17 +96,19 @@ public static partial class Scenes
 
 		// A bug walks across the field from the left now and then; a trigger on the right removes it.
 		GameObject bug = Build.Obj("Bug", null, new Vector3(-fieldX - 3, 0, 3), "MovingObstacle");
-		Build.Add<BoxCollider>(bug, c => c.size = Vector3.one * 0.6f);
+		Build.Add<BoxCollider>(bug, c => { c.isTrigger = true; c.size = Vector3.one * 0.6f; });
 		GameObject bugEnd = Build.Obj("BugEnd", null, new Vector3(fieldX + 3, 0, 3));
 		Build.Add<BoxCollider>(bugEnd, c => { c.isTrigger = true; c.size = new Vector3(1, 1, 2 * fieldZ); });
 		Build.Add<destroyTriggerByTag>(bugEnd);
-		Build.Add<bug>(bug, b => { b.movement = 0.01f; b.TargetFollowing = 0.01f; b.rayCastOffset = Vector3.zero; b.targetPosition = bugEnd.transform; });
+		Build.Add<animTriggerOnTriggerEnter>(bugEnd, a => { a.useTag = true; a.otherTag = "MovingObstacle"; a.anim = Build.Add<Animator>(bugEnd); });
+		Build.Add<bug>(bug, b => { b.movement = 0.01f; b.TargetFollowing = 0.01f; b.targetPosition = bugEnd.transform; });
 		bug.SetActive(false);
 		Build.Add<enableAfterXseconds>(Build.Obj("BugTimer"), e => { e.go = bug; e.timeToActivation = 20; });
 
 		// Game over: the panel with the round's challenge, retry and menu; a collectable's message.
 		GameObject over = Build.Obj("GameoverPanel", ui);
 		Build.Text("gameover", over.transform, "Game over");
+		Build.Add<copyText>(Build.Text("finalScore", over.transform).gameObject, c => c.sourceText = score);
 		GameObject retry = Loader("Level1"), toMenu = Loader("directLoad");
 		Build.Button("retry", over.transform, () => retry.SetActive(true));
 		Button menu = Build.Button("menu", over.transform, () => toMenu.SetActive(true));
@@ -175,7 +187,7 @@ public static partial class Scenes
 	/// <summary>A character's head prefab: its body segments in headBasedConfiguration.</summary>
 	static GameObject SnakeHead (string name)
 	{
-		GameObject body = Build.Prefab(name + "Body", go => Segment(go));
+		GameObject body = Build.Prefab(name + "Body", go => { Segment(go); Build.Add<BodyCounter>(go, b => b.countMe = true); });
 		return Build.Prefab(name, go => Build.Add<headBasedConfiguration>(go, h => h.bodyParts = new[] { body }));
 	}
 

@@ -120,7 +120,8 @@ namespace UnityEngine
 			foreach (Collider c in Active().Where(c => !c.isTrigger))
 			{
 				float t;
-				if (RayBox(origin, d, c.WorldBounds(), out t) && t <= best)
+				// As in the engine, a ray that starts inside a collider doesn't hit it.
+				if (!c.WorldBounds().Contains(origin) && RayBox(origin, d, c.WorldBounds(), out t) && t <= best)
 				{
 					best = t; found = true;
 					hit = new RaycastHit { point = origin + d * t, distance = t, collider = c };
