@@ -15,8 +15,9 @@ public class MenuTests
 	public void TheIntroLoadsTheMenuWhereEscapeQuits ()
 	{
 		Host.Start(Scenes.First);
+		Host.Wait(0.9f);
 		Assert.Equal("Intro", SceneManager.GetActiveScene().name);
-		Host.Wait(1);
+		Host.Wait(0.3f);
 		Assert.Equal("directLoad", SceneManager.GetActiveScene().name);
 		Host.Key(KeyCode.Escape);
 		Assert.True(Application.quitRequested);
