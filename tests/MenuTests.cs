@@ -1,0 +1,154 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests
+{
+	static string Text (string name) { return Object.FindObjectsOfType<Text>().First(t => t.name == name).text; }
+	static Button Button (string name) { return Object.FindObjectsOfType<Button>().First(b => b.name == name); }
+	static string Unlocked () { return SecurePlayerPrefs.GetString("unlockedPlayers", true); }
+
+	[Fact]
+	public void TheIntroLoadsTheMenuWhereEscapeQuits ()
+	{
+		Host.Start(Scenes.First);
+		Host.Wait(0.9f);
+		Assert.Equal("Intro", SceneManager.GetActiveScene().name);
+		Host.Wait(0.3f);
+		Assert.Equal("directLoad", SceneManager.GetActiveScene().name);
+		Host.Key(KeyCode.Escape);
+		Assert.True(Application.quitRequested);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ASwipeSettlesOnACharacterThatPlayTakesIntoTheLevel ()
+	{
+		Engine.Reset();
+		SecurePlayerPrefs.SetString("unlockedPlayers", "Snake;Viper;", true);
+		Host.Start("directLoad", true);
+		Assert.Equal("Snake", Text("snakeName"));
+		Host.Mouse(new Vector2(300, 900), new Vector2(400, 900));
+		Host.Wait(3);
+		Host.Mouse(new Vector2(300, 900), new Vector2(400, 900));
+		Host.Wait(3);
+		Assert.Equal("Cobra", Text("snakeName"));
+		Assert.Equal("locked", Text("snakeState"));
+		Assert.True(Object.FindObjectOfType<PlayerSelector>().isSelectionStable());
+		Host.Mouse(new Vector2(400, 900), new Vector2(300, 900));
+		Host.Wait(3);
+		Assert.Equal("Viper", Text("snakeName"));
+		Assert.True(Host.Click("play"));
+		Host.Wait(0.5f);
+		Assert.Equal("Level1", SceneManager.GetActiveScene().name);
+		// Food two cells ahead: the new segment is Viper's.
+		Object.Instantiate(Object.FindObjectOfType<GoodiesSpawner>().food, new Vector3(0, 0, 2), Quaternion.identity);
+		Host.Key(KeyCode.UpArrow);
+		Host.Wait(1);
+		Assert.NotNull(GameObject.Find("ViperBody(Clone)"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheLotteryTakesItsCoinsAndUnlocksWhereItStops ()
+	{
+		Host.Start("directLoad");
+		Host.Wait(0.5f);
+		Assert.False(Button("lotterie").interactable);
+		CoinBank.addCoins(100);
+		Host.Wait(0.5f);
+		Assert.True(Host.Click("lotterie"));
+		Assert.Equal(0, CoinBank.getCoins());
+		Host.Wait(12);
+		Assert.Equal("Viper", Text("snakeName"));
+		Assert.Equal("Snake;Viper;", Unlocked());
+		Assert.Equal(2, SecurePlayerPrefs.GetInt("snakeCount", true));
+		Assert.Equal(1, GameObject.Find("fxOnUnlock").GetComponent<ParticleSystem>().playCount);
+		Assert.False(Button("lotterie").interactable);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void AnOwnedCharacterRunsTheAbilityLotteryWhoseAbilitiesCountInTheLevel ()
+	{
+		Engine.Reset();
+		SecurePlayerPrefs.SetString("unlockedPlayers", "Snake;Viper;Cobra;", true);
+		foreach (string k in xpLevelingExecuter.abilityKeys) SecurePlayerPrefs.SetBool(k, true, true);
+		CoinBank.addCoins(100);
+		Host.Start("directLoad", true);
+		Host.Wait(0.5f);
+		Assert.True(Host.Click("lotterie"));
+		Host.Wait(12);
+		Assert.Equal(1, GameObject.Find("fxOnFail").GetComponent<ParticleSystem>().playCount);
+		Assert.Equal(1, PlayerPrefs.GetInt("failcnt"));
+		Assert.Equal("random ability", Text("newAbility"));
+		// The owned abilities count in the next level.
+		Assert.True(Host.Click("play"));
+		Host.Wait(0.5f);
+		Assert.Equal(1, xpLevelingExecuter.additionaAbilityCoins);
+		Assert.True(xpLevelingExecuter.speedupGluttonyEnabled && xpLevelingExecuter.obstacleScoreMultiplier);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheStoreUnlocksOnlyAPaidCharacter ()
+	{
+		Host.Start("directLoad");
+		Host.Mouse(new Vector2(300, 900), new Vector2(700, 900));
+		Host.Wait(3);
+		Assert.Equal("Dragon", Text("snakeName"));
+		Assert.True(Host.Click("buy"));
+		Assert.Equal("Snake;", Unlocked());
+		UnityPurchasing.payAnswer = true;
+		try { Assert.True(Host.Click("buy")); }
+		finally { UnityPurchasing.payAnswer = false; }
+		Assert.Equal("Snake;Dragon;", Unlocked());
+		Assert.Equal("unlocked", Text("snakeState"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void EscapePausesTheRoundAndLeadsBackToTheMenuWithTheRoundsCoins ()
+	{
+		Host.Start("directLoad");
+		Assert.True(Host.Click("play"));
+		Host.Wait(0.5f);
+		Host.Key(KeyCode.UpArrow);
+		Host.Key(KeyCode.Escape);
+		Assert.True(PauseScript.instance.paused);
+		Assert.NotNull(GameObject.Find("PausedPanel"));
+		Host.Key(KeyCode.Escape);
+		Assert.Equal("directLoad", SceneManager.GetActiveScene().name);
+		Assert.True(Host.Click("play"));
+		Host.Wait(0.5f);
+		// A coin at (1, -1), taken right then down; then the wall.
+		Object.Instantiate(Object.FindObjectOfType<CoinAndStuffSpawner>().objectsToSpawn.First(o => o.name == "Coin"), new Vector3(1, 0, -1), Quaternion.identity);
+		Host.Key(KeyCode.RightArrow);
+		Host.Wait(0.1f);
+		Host.Key(KeyCode.DownArrow);
+		Host.Wait(3);
+		Assert.True(Gameovermanager.gameover);
+		Host.Key(KeyCode.Escape);
+		Host.Wait(0.5f);
+		Assert.Equal("directLoad", SceneManager.GetActiveScene().name);
+		// Level1 is the day's featured level: the coin counts twice.
+		Assert.Equal("2", Text("coins"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ARoundThatLeavesALotteryHintsAtIt ()
+	{
+		Host.Start("Level1");
+		CoinBank.addCoins(100);
+		Host.Key(KeyCode.RightArrow);
+		Host.Wait(2);
+		Assert.True(Gameovermanager.gameover);
+		Host.Wait(2);
+		Assert.Equal(new[] { "lottery", "lottery" }, GameObject.Find("menu").GetComponent<Animator>().triggers);
+		Assert.Empty(Engine.exceptions);
+	}
+}
