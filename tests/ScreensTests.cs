@@ -221,6 +221,34 @@ public class ScreensTests
 		Engine.Frame();
 	}
 
+	[Fact]
+	public void AchievementStagePaysARewardThatTheNotifierCountsAndClaimCredits ()
+	{
+		Host.Start("Intro");
+		Load("directLoad");
+		Host.Click("FirstStartDone");
+		achievement_Play_Rounds.static_addAchievementValue(12);
+		Host.Wait(1.1f);
+		// The first stage of the characters' achievement too: the free character.
+		Assert.Equal("12/50 10 20", Shown("RoundsPlayedProgress") + " " + Shown("RoundsPlayedReward") + " " + Shown("UnclaimedRewards"));
+		Assert.Equal(0.2f, achievement_Play_Rounds.instance.achivementSlider.value);
+		Assert.Equal(0.24f, achievement_Play_Rounds.instance.achievementScrollbar.size);
+		Assert.True(Host.Click("RoundsPlayedClaim"));
+		Host.Wait(1.1f);
+		Assert.Equal(10, CoinBank.getCoins());
+		Assert.Equal("10 10", Shown("coins") + " " + Shown("UnclaimedRewards"));
+		Assert.False(Host.Click("RoundsPlayedClaim"));
+		Host.Click("CharactersClaim");
+		Host.Wait(1.1f);
+		Assert.Equal("20", Shown("coins"));
+		Assert.Null(Shown("UnclaimedRewards"));
+		Load("Level1");
+		Assert.Null(Shown("RoundsPlayedProgress"));
+		Load("directLoad");
+		Assert.Equal("12/50", Shown("RoundsPlayedProgress"));
+		Assert.Empty(Engine.exceptions);
+	}
+
 	static void CoinAtTheHead ()
 	{
 		var coin = new GameObject("Coin");
