@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	/// <summary>The menu's screens (settings, links, XP bar, first start) in "directLoad".</summary>
+	/// <summary>The menu's screens in "directLoad": settings, links, XP bar and first start, each on its canvas; the achievements canvas shown.</summary>
 	static void MenuScreens ()
 	{
 		// A key the first start writes: the colour manager then applies its first colour.
@@ -103,7 +103,7 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>The screens' lasting objects (music, achievements canvas), made with the intro's dontDestroy objects.</summary>
+	/// <summary>The screens' lasting parts, made after the intro's dontDestroy objects: the music, the achievements' claim buttons and notifier.</summary>
 	static void ScreensLasting ()
 	{
 		GameObject music = Build.Obj("Music");
