@@ -45,7 +45,7 @@ public class MenuTests
 		Host.Wait(0.5f);
 		Assert.Equal("Level1", SceneManager.GetActiveScene().name);
 		// Food two cells ahead: the new segment is Viper's.
-		Object.Instantiate(Object.FindObjectOfType<GoodiesSpawner>().food, new Vector3(0, 0, 2), Quaternion.identity);
+		Object.Instantiate(Object.FindObjectOfType<GoodiesSpawner>().foodPlacer.objectsToSpawn[0], new Vector3(0, 0, 2), Quaternion.identity);
 		Host.Key(KeyCode.UpArrow);
 		Host.Wait(1);
 		Assert.NotNull(GameObject.Find("ViperBody(Clone)"));
@@ -125,7 +125,7 @@ public class MenuTests
 		Assert.True(Host.Click("play"));
 		Host.Wait(0.5f);
 		// A coin at (1, -1), taken right then down; then the wall.
-		Object.Instantiate(Object.FindObjectOfType<CoinAndStuffSpawner>().objectsToSpawn.First(o => o.name == "Coin"), new Vector3(1, 0, -1), Quaternion.identity);
+		Object.Instantiate(Object.FindObjectOfType<LevelProgressAndBalance>().CoinSpawner.objectsToSpawn.First(o => o.name == "Coin"), new Vector3(1, 0, -1), Quaternion.identity);
 		Host.Key(KeyCode.RightArrow);
 		Host.Wait(0.1f);
 		Host.Key(KeyCode.DownArrow);

@@ -16,8 +16,8 @@ public class RoundTests
 	{
 		return Object.Instantiate(prefab, new Vector3(x, 0, z), Quaternion.identity);
 	}
-	static GameObject Spawned (string name) { return Object.FindObjectOfType<CoinAndStuffSpawner>().objectsToSpawn.First(o => o.name == name); }
-	static GameObject Food { get { return Object.FindObjectOfType<GoodiesSpawner>().food; } }
+	static GameObject Spawned (string name) { return Object.FindObjectOfType<LevelProgressAndBalance>().CoinSpawner.objectsToSpawn.First(o => o.name == name); }
+	static GameObject Food { get { return Object.FindObjectOfType<GoodiesSpawner>().foodPlacer.objectsToSpawn[0]; } }
 
 	/// <summary>Makes this daily challenge the active one, with this goal.</summary>
 	static T Challenge<T> (float goal) where T : challengeImplementation
@@ -209,7 +209,7 @@ public class RoundTests
 		Assert.True(Host.Click("retry"));
 		Host.Wait(0.5f);
 		Assert.Equal("3", Text("stars"));
-		var coins = Object.FindObjectOfType<CoinAndStuffSpawner>();
+		var coins = Object.FindObjectOfType<LevelProgressAndBalance>().CoinSpawner;
 		Assert.Equal(5f * 0.66f, coins.minTimeBetweenSpawn, 4);
 		Assert.Equal(4, Object.FindObjectOfType<GoodiesSpawner>().maxFood);
 		At(Food, 0, 1);

@@ -2,14 +2,13 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Keeps maxFood food objects in the level, each spawned on a free random cell of a spawn range.
+/// Keeps maxFood food objects in the level. foodPlacer, a CoinAndStuffSpawner holding the food and
+/// switched off so that it has no timed spawns of its own, places each on a free random cell.
 /// </summary>
 public class GoodiesSpawner : MonoBehaviour
 {
 	public int maxFood = 3;
-	public GameObject food;
-	public positionMap pM;
-	public CoinAndStuffSpawner.spawnRange[] spawnRanges;
+	public CoinAndStuffSpawner foodPlacer;
 
 	/// <summary>
 	/// At most one a frame: a new food counts itself in its Start, on the next frame.
@@ -18,26 +17,7 @@ public class GoodiesSpawner : MonoBehaviour
 	{
 		if (foodCounter.Count < maxFood)
 		{
-			spawn();
-		}
-	}
-
-	public void spawn ()
-	{
-		int which = Random.Range(0, spawnRanges.Length);
-
-		Vector3 newRndPosition;
-		newRndPosition.x = Random.Range(spawnRanges[which].start.position.x, spawnRanges[which].stop.position.x);
-		newRndPosition.y = Random.Range(spawnRanges[which].start.position.y, spawnRanges[which].stop.position.y);
-		newRndPosition.z = Random.Range(spawnRanges[which].start.position.z, spawnRanges[which].stop.position.z);
-		newRndPosition = pM.quantisize(newRndPosition);
-
-		// A taken cell means nothing spawns this frame; the next frame tries another.
-		if (pM.isFreePosition(newRndPosition))
-		{
-			GameObject tmp = Instantiate(food);
-			tmp.transform.position = newRndPosition;
-			pM.blockPosition(newRndPosition);
+			foodPlacer.spawn();
 		}
 	}
 }

@@ -73,7 +73,8 @@ public static partial class Scenes
 
 		// Food, then coins and power-ups now and then, and a collectable once.
 		GameObject food = Build.Prefab("Food", go => { go.tag = "Food"; Build.Add<foodCounter>(go); Pickup(go); });
-		var goodies = Build.Add<GoodiesSpawner>(Build.Obj("GoodiesSpawner"), g => { g.food = food; g.pM = map; g.spawnRanges = range; });
+		var placer = Build.Add<CoinAndStuffSpawner>(Build.Obj("FoodPlacer"), c => { c.objectsToSpawn = new[] { food }; c.pM = map; c.spawnRanges = range; c.enabled = false; });
+		var goodies = Build.Add<GoodiesSpawner>(Build.Obj("GoodiesSpawner"), g => g.foodPlacer = placer);
 		GameObject coin = Build.Prefab("Coin", go => { go.tag = "Coin"; Pickup(go); });
 		var coins = Build.Add<CoinAndStuffSpawner>(Build.Obj("CoinAndStuffSpawner"), c =>
 		{
