@@ -8,10 +8,10 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+	public enum ProductType { NonConsumable }
+	public enum PurchaseProcessingResult { Complete }
+	public enum PurchaseFailureReason { PurchasingUnavailable }
+	public enum InitializationFailureReason { }
 
 	public static class AppleAppStore { public const string Name = "AppleAppStore"; }
 	public static class GooglePlay { public const string Name = "GooglePlay"; }
@@ -32,7 +32,7 @@ namespace UnityEngine.Purchasing
 	}
 	public class ProductMetadata
 	{
-		public string localizedPriceString = "", localizedTitle = "";
+		public string localizedPriceString = "";
 	}
 	public class Product
 	{
@@ -44,7 +44,6 @@ namespace UnityEngine.Purchasing
 	{
 		internal readonly List<Product> list = new List<Product>();
 		public Product WithID (string id) { return list.FirstOrDefault(p => p.definition.id == id); }
-		public Product[] all { get { return list.ToArray(); } }
 	}
 	public class PurchaseEventArgs
 	{
@@ -87,7 +86,6 @@ namespace UnityEngine.Purchasing
 	public interface IStoreListener
 	{
 		void OnInitialized (IStoreController controller, IExtensionProvider extensions);
-		void OnInitializeFailed (InitializationFailureReason error);
 		PurchaseProcessingResult ProcessPurchase (PurchaseEventArgs e);
 		void OnPurchaseFailed (Product product, PurchaseFailureReason reason);
 	}
@@ -124,5 +122,5 @@ namespace UnityEngine.Purchasing
 
 namespace UnityEngine.Purchasing.Security
 {
-	public interface IPurchaseReceipt { string productID { get; } }
+	public interface IPurchaseReceipt { }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 		internal virtual Bounds WorldBounds () { return new Bounds(transform.position, Vector3.zero); }
-		public Bounds bounds { get { return WorldBounds(); } }
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 	}
 
@@ -41,28 +40,20 @@ namespace UnityEngine
 		}
 	}
 
-	[Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+	[Flags] public enum RigidbodyConstraints { None = 0 }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity, centerOfMass;
 		public bool isKinematic, useGravity = true;
 		public RigidbodyConstraints constraints;
-		public float mass = 1;
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-	}
-
-	public struct Ray
-	{
-		public Vector3 origin, direction;
-		public Ray (Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 	}
 
 	/// <summary>Trigger contacts between overlapping collider bounds, and raycasts against non-trigger bounds.</summary>
@@ -129,11 +120,6 @@ namespace UnityEngine
 			}
 			return found;
 		}
-		public static bool Raycast (Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity)
-		{
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, maxDistance);
-		}
 
 		static bool RayBox (Vector3 o, Vector3 d, Bounds b, out float t)
 		{
@@ -154,7 +140,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 5, fieldOfView = 60;
+		public float orthographicSize = 5;
 		public bool orthographic;
 		public static Camera main
 		{
@@ -172,12 +158,10 @@ namespace UnityEngine
 		}
 	}
 
-	public enum LightShadows { None, Hard, Soft }
+	public enum LightShadows { None, Hard }
 	public class Light : Behaviour
 	{
 		public LightShadows shadows;
-		public float intensity = 1;
-		public Color color = Color.white;
 	}
 
 	public class AudioClip : Object
@@ -189,21 +173,18 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1, pitch = 1, time;
-		public bool loop, playOnAwake = true, mute;
+		public float volume = 1, time;
+		public bool loop, playOnAwake = true;
 		public bool isPlaying { get; private set; }
 		public static readonly List<AudioClip> playedAtPoint = new List<AudioClip>();
 		public void Play () { isPlaying = true; time = 0; }
 		public void Stop () { isPlaying = false; }
-		public void Pause () { isPlaying = false; }
-		public void PlayOneShot (AudioClip c) { }
 		public static void PlayClipAtPoint (AudioClip c, Vector3 position) { playedAtPoint.Add(c); }
 	}
 
 	public static class AudioListener
 	{
 		public static float volume = 1;
-		public static bool pause;
 	}
 
 	public class Animator : Behaviour
@@ -212,25 +193,15 @@ namespace UnityEngine
 		public readonly List<string> triggers = new List<string>();
 		public bool isInitialized { get { return gameObject != null && gameObject.activeInHierarchy; } }
 		public void SetTrigger (string name) { triggers.Add(name); }
-		public void ResetTrigger (string name) { triggers.Remove(name); }
-		public void SetBool (string name, bool value) { }
-		public void SetFloat (string name, float value) { }
-		public void SetInteger (string name, int value) { }
-		public void Play (string state) { triggers.Add(state); }
 	}
 
-	public class Animation : Behaviour
-	{
-		public bool isPlaying;
-		public bool Play () { isPlaying = true; return true; }
-	}
+	public class Animation : Behaviour { }
 
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
 		public int playCount;
 		public void Play () { isPlaying = true; playCount++; }
-		public void Stop () { isPlaying = false; }
 		public EmissionModule emission { get { return new EmissionModule(this); } }
 		internal MinMaxCurve rate = new MinMaxCurve(10);
 
@@ -238,24 +209,20 @@ namespace UnityEngine
 		{
 			readonly ParticleSystem system;
 			internal EmissionModule (ParticleSystem s) { system = s; }
-			public bool enabled { get { return true; } set { } }
-			public MinMaxCurve rateOverTime { get { return system.rate; } set { system.rate = value; } }
 			public MinMaxCurve rate { get { return system.rate; } set { system.rate = value; } }
-			public float rateOverTimeMultiplier { get { return system.rate.constant; } set { system.rate = new MinMaxCurve(value); } }
 		}
 		public struct MinMaxCurve
 		{
 			public float constant, constantMin, constantMax;
 			public MinMaxCurve (float c) { constant = constantMin = constantMax = c; }
-			public static implicit operator MinMaxCurve (float c) { return new MinMaxCurve(c); }
 		}
 	}
 
 	[Serializable]
 	public struct BoneWeight
 	{
-		public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
-		public float weight0, weight1, weight2, weight3;
+		public int boneIndex0;
+		public float weight0;
 	}
 
 	public class Mesh : Object
@@ -312,22 +279,15 @@ namespace UnityEngine
 		}
 	}
 
-	public class Material : Object
-	{
-		public Color color = Color.white;
-	}
-
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material material = new Material(), sharedMaterial;
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Mesh sharedMesh;
 		public Transform[] bones = new Transform[0];
-		public Transform rootBone;
 	}
 
 	public class Sprite : Object { }

@@ -8,21 +8,13 @@ using System.Linq;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute (string h) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute (string t) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute (float h = 8) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute (int a = 3, int b = 3) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute (float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Class)] public class RequireComponent : Attribute { public RequireComponent (Type t) { } }
-	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
 
 	public class Object
 	{
 		internal bool destroyed;
 		string objName = "";
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public HideFlags hideFlags;
 
 		public int GetInstanceID () { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
@@ -33,7 +25,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator != (Object a, Object b) { return !(a == b); }
-		public static implicit operator bool (Object o) { return !IsNull(o); }
 		public override bool Equals (object o) { return o is Object u ? this == u : (o == null && IsNull(this)); }
 		public override int GetHashCode () { return GetInstanceID(); }
 		public override string ToString () { return name + " (" + GetType().Name + ")"; }
@@ -48,11 +39,9 @@ namespace UnityEngine
 			t.rotation = rotation;
 			return copy;
 		}
-		public static Object Instantiate (Object original) { return Cloner.Clone(original, null); }
 
 		public static void Destroy (Object obj) { Engine.Destroy(obj, 0f); }
 		public static void Destroy (Object obj, float t) { Engine.Destroy(obj, t); }
-		public static void DestroyImmediate (Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad (Object obj)
 		{
 			GameObject go = obj is Component c ? c.gameObject : obj as GameObject;
@@ -72,8 +61,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 	}
-
-	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52 }
 
 	public sealed class GameObject : Object
 	{
@@ -97,7 +84,6 @@ namespace UnityEngine
 			foreach (Type t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfValue; } }
 		public bool activeInHierarchy
 		{
@@ -113,8 +99,6 @@ namespace UnityEngine
 			activeSelfValue = value;
 			if (inScene && was != activeInHierarchy) Engine.ActivationChanged(this, !was);
 		}
-
-		public bool CompareTag (string t) { return tag == t; }
 
 		public T GetComponent<T> () { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent (Type t) { return components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed); }
@@ -171,11 +155,7 @@ namespace UnityEngine
 		public Transform transform { get { return owner.transform; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
-		public bool CompareTag (string t) { return owner.tag == t; }
 		public T GetComponent<T> () { return owner.GetComponent<T>(); }
-		public Component GetComponent (Type t) { return owner.GetComponent(t); }
-		public T[] GetComponents<T> () { return owner.GetComponents<T>(); }
-		public T GetComponentInChildren<T> (bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T> () { return owner.GetComponentInParent<T>(); }
 	}
@@ -217,27 +197,14 @@ namespace UnityEngine
 		public WaitForSecondsRealtime (float seconds) { this.seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started;
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine (IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine (string methodName)
-		{
-			var m = Engine.FindMessage(GetType(), methodName);
-			return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { null }));
-		}
-		public void StopCoroutine (Coroutine c) { Engine.StopCoroutines(this, x => x == c); }
-		public void StopCoroutine (IEnumerator r) { Engine.StopCoroutines(this, x => x.routine == r); }
 		public void StopAllCoroutines () { Engine.StopCoroutines(this, x => true); }
-		public void Invoke (string methodName, float time) { StartCoroutine(Engine.InvokeLater(this, methodName, time)); }
-		public static void print (object message) { Debug.Log(message); }
 	}
-
-	public enum Space { World, Self }
 
 	public class Transform : Component, IEnumerable
 	{
@@ -280,8 +247,6 @@ namespace UnityEngine
 			return t;
 		}
 		public IEnumerator GetEnumerator () { return children.ToList().GetEnumerator(); }
-		public void SetAsLastSibling () { if (parentValue != null) { parentValue.children.Remove(this); parentValue.children.Add(this); } }
-		public int GetSiblingIndex () { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
 
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -304,7 +269,6 @@ namespace UnityEngine
 			set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale
 		{
 			get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); }
@@ -316,18 +280,11 @@ namespace UnityEngine
 		public Vector3 TransformPoint (Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
 		public Vector3 InverseTransformPoint (Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
 		public Vector3 TransformVector (Vector3 v) { return localToWorldMatrix.MultiplyVector(v); }
-		public Vector3 InverseTransformVector (Vector3 v) { return worldToLocalMatrix.MultiplyVector(v); }
-		public Vector3 TransformDirection (Vector3 v) { return rotation * v; }
-		public Vector3 InverseTransformDirection (Vector3 v) { return Quaternion.Inverse(rotation) * v; }
-		public void LookAt (Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt (Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt (Vector3 worldPosition, Vector3 worldUp)
 		{
 			Vector3 dir = worldPosition - position;
 			if (dir.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(dir, worldUp);
 		}
-		public void Translate (Vector3 v) { position += rotation * v; }
-		public void Translate (Vector3 v, Space space) { position += space == Space.World ? v : rotation * v; }
-		public void Rotate (Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
 	}
 }

@@ -46,7 +46,6 @@ namespace UnityEngine
 			builders[name] = build;
 			if (!sceneOrder.Contains(name)) sceneOrder.Add(name);
 		}
-		public static IList<string> SceneNames { get { return sceneOrder; } }
 
 		/// <summary>Builds a prefab: objects made inside build are outside the scene, get no messages and aren't found.</summary>
 		public static GameObject Prefab (Func<GameObject> build)
@@ -301,12 +300,6 @@ namespace UnityEngine
 				co.waitStart = y is WaitForSecondsRealtime ? Time.realtimeSinceStartup : Time.time;
 				return;
 			}
-		}
-
-		internal static IEnumerator InvokeLater (MonoBehaviour mb, string method, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Send(mb, method);
 		}
 
 		internal static void Destroy (Object obj, float t)

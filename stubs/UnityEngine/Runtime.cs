@@ -27,14 +27,13 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
 		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
 		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
 		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
@@ -48,7 +47,6 @@ namespace UnityEngine
 		static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
 		static List<Touch> touchList = new List<Touch>();
 		public static Vector3 mousePosition;
-		public static bool simulateMouseWithTouches = true;
 
 		internal static void Reset ()
 		{
@@ -67,35 +65,27 @@ namespace UnityEngine
 		public static void PressMouse (int button, Vector2 at) { mousePosition = at; mouseHeld[button] = true; mouseDown[button] = true; }
 		public static void MoveMouse (Vector2 to) { mousePosition = to; }
 		public static void ReleaseMouse (int button) { if (mouseHeld[button]) { mouseHeld[button] = false; mouseUp[button] = true; } }
-		public static void SetTouches (params Touch[] touches) { touchList = touches.ToList(); }
 
 		public static bool GetKey (KeyCode k) { return held.Contains(k); }
 		public static bool GetKeyDown (KeyCode k) { return down.Contains(k); }
-		public static bool GetKeyUp (KeyCode k) { return up.Contains(k); }
 		public static bool anyKeyDown { get { return down.Count > 0 || mouseDown.Any(b => b); } }
-		public static bool anyKey { get { return held.Count > 0 || mouseHeld.Any(b => b); } }
 		public static bool GetMouseButton (int b) { return mouseHeld[b]; }
 		public static bool GetMouseButtonDown (int b) { return mouseDown[b]; }
 		public static bool GetMouseButtonUp (int b) { return mouseUp[b]; }
 		public static int touchCount { get { return touchList.Count; } }
-		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static Touch GetTouch (int i) { return touchList[i]; }
-		public static float GetAxis (string axis) { return 0f; }
 	}
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
-		public override string ToString () { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+		public int width, height;
 	}
 
 	public static class Screen
 	{
 		public static int width = 1080, height = 1920;
 		public static bool fullScreen = true;
-		public static float dpi = 96;
 		public static Resolution[] resolutions = new Resolution[0];
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 		internal static void Reset () { width = 1080; height = 1920; fullScreen = true; resolutions = new Resolution[0]; }
 		public static void SetResolution (int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
@@ -108,7 +98,6 @@ namespace UnityEngine
 		public static int targetFrameRate = -1;
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static bool isPlaying = true;
 		/// <summary>Set once Quit has been called; the host ends there.</summary>
 		public static bool quitRequested;
 		public static readonly List<string> openedURLs = new List<string>();
@@ -116,9 +105,6 @@ namespace UnityEngine
 		public static void OpenURL (string url) { openedURLs.Add(url); Console.WriteLine("OpenURL: " + url); }
 		public static void Quit () { quitRequested = true; Console.WriteLine("Application.Quit"); }
 		public static void LoadLevel (string name) { SceneManagement.SceneManager.LoadScene(name); }
-		public static void LoadLevel (int index) { SceneManagement.SceneManager.LoadScene(index); }
-		public static int loadedLevel { get { return Engine.activeSceneIndex; } }
-		public static string loadedLevelName { get { return Engine.activeScene; } }
 	}
 
 	/// <summary>PlayerPrefs kept in memory for the run.</summary>
@@ -126,15 +112,12 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public static void SetInt (string key, int value) { values[key] = value; }
-		public static void SetFloat (string key, float value) { values[key] = value; }
 		public static void SetString (string key, string value) { values[key] = value; }
 		public static int GetInt (string key, int defaultValue = 0) { object v; return values.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
-		public static float GetFloat (string key, float defaultValue = 0f) { object v; return values.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
 		public static string GetString (string key, string defaultValue = "") { object v; return values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
 		public static bool HasKey (string key) { return values.ContainsKey(key); }
 		public static void DeleteKey (string key) { values.Remove(key); }
 		public static void DeleteAll () { values.Clear(); }
-		public static void Save () { }
 	}
 
 	public static class Debug
@@ -143,8 +126,6 @@ namespace UnityEngine
 		public static void LogWarning (object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError (object message) { Console.WriteLine("Error: " + message); }
 		public static void DrawLine (Vector3 a, Vector3 b) { }
-		public static void DrawLine (Vector3 a, Vector3 b, Color c) { }
-		public static void DrawLine (Vector3 a, Vector3 b, Color c, float duration) { }
 	}
 
 	public static class Gizmos
@@ -168,7 +149,6 @@ namespace UnityEngine.SceneManagement
 	{
 		/// <summary>Loads the scene at the end of the frame: the objects not kept are destroyed, the builder makes the new ones.</summary>
 		public static void LoadScene (string name) { Engine.pendingScene = name; }
-		public static void LoadScene (int index) { Engine.pendingScene = Engine.SceneNames[index]; }
 		public static Scene GetActiveScene () { return new Scene { name = Engine.activeScene, buildIndex = Engine.activeSceneIndex }; }
 	}
 }

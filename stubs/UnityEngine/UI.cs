@@ -13,8 +13,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener (UnityAction a) { listeners.Add(a); }
-		public void RemoveListener (UnityAction a) { listeners.Remove(a); }
-		public void RemoveAllListeners () { listeners.Clear(); }
 		public void Invoke () { foreach (UnityAction a in listeners.ToArray()) a(); }
 	}
 
@@ -23,8 +21,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener (UnityAction<T0> a) { listeners.Add(a); }
-		public void RemoveListener (UnityAction<T0> a) { listeners.Remove(a); }
-		public void RemoveAllListeners () { listeners.Clear(); }
 		public void Invoke (T0 arg) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg); }
 	}
 }
@@ -35,7 +31,6 @@ namespace UnityEngine
 	{
 		public enum Axis { Horizontal, Vertical }
 		public Vector2 sizeDelta = new Vector2(100, 100), pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 		public void SetSizeWithCurrentAnchors (Axis axis, float size)
 		{
@@ -43,12 +38,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-	public class Canvas : Behaviour
-	{
-		public RenderMode renderMode;
-		public float scaleFactor = 1;
-	}
+	public class Canvas : Behaviour { }
 
 	public static class RectTransformUtility
 	{
@@ -56,12 +46,6 @@ namespace UnityEngine
 		{
 			localPoint = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
 			return true;
-		}
-		public static bool RectangleContainsScreenPoint (RectTransform rect, Vector2 screenPoint)
-		{
-			Vector2 local;
-			ScreenPointToLocalPointInRectangle(rect, screenPoint, null, out local);
-			return rect.rect.Contains(local);
 		}
 		public static Rect PixelAdjustRect (RectTransform rect, Canvas canvas) { return rect.rect; }
 	}
@@ -74,24 +58,17 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour
 	{
 		public Color color = Color.white;
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 
 	public class Text : Graphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite;
-		public Type type;
-		public float fillAmount = 1;
 	}
-
-	public class RawImage : Graphic { }
 
 	public class Selectable : Behaviour
 	{
@@ -142,7 +119,7 @@ namespace UnityEngine.UI
 
 	public class Scrollbar : Selectable
 	{
-		public float value, size = 0.2f;
+		public float size = 0.2f;
 	}
 
 	public class Dropdown : Selectable
@@ -150,9 +127,7 @@ namespace UnityEngine.UI
 		[Serializable] public class OptionData
 		{
 			public string text;
-			public Sprite image;
 			public OptionData () { }
-			public OptionData (string text) { this.text = text; }
 		}
 		[Serializable] public class DropdownEvent : UnityEvent<int> { }
 		public List<OptionData> options = new List<OptionData>();
@@ -170,6 +145,5 @@ namespace UnityEngine.UI
 			}
 		}
 		public void ClearOptions () { options.Clear(); }
-		public void AddOptions (List<string> texts) { foreach (string t in texts) options.Add(new OptionData(t)); }
 	}
 }
