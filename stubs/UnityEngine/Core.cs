@@ -176,12 +176,13 @@ namespace UnityEngine
 		public bool isActiveAndEnabled { get { return enabledValue && gameObject != null && gameObject.live; } }
 	}
 
-	public partial class Coroutine
+	public class Coroutine
 	{
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal object waitingFor;
+		internal float waitStart;
 		internal bool done;
 	}
 
@@ -191,12 +192,6 @@ namespace UnityEngine
 		internal readonly float seconds;
 		public WaitForSeconds (float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal readonly float seconds;
-		public WaitForSecondsRealtime (float seconds) { this.seconds = seconds; }
-	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public class MonoBehaviour : Behaviour
 	{

@@ -104,9 +104,8 @@ namespace UnityEngine
 			}
 			Time.deltaTime = frameDelta;
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled) Send(mb, "Update");
-			RunCoroutines(false);
+			RunCoroutines();
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled) Send(mb, "LateUpdate");
-			RunCoroutines(true);
 			EndOfFrame();
 		}
 
@@ -257,24 +256,21 @@ namespace UnityEngine
 			}
 		}
 
-		static bool Ready (Coroutine co, bool endOfFrame)
+		static bool Ready (Coroutine co)
 		{
 			object w = co.waitingFor;
-			if (w is WaitForEndOfFrame) return endOfFrame;
-			if (endOfFrame) return false;
-			if (w is WaitForSeconds s) return Time.time >= co.resumeAt(s.seconds, false);
-			if (w is WaitForSecondsRealtime r) return Time.realtimeSinceStartup >= co.resumeAt(r.seconds, true);
+			if (w is WaitForSeconds s) return Time.time >= co.waitStart + s.seconds;
 			if (w is Coroutine c) return c.done;
 			return true;
 		}
 
-		static void RunCoroutines (bool endOfFrame)
+		static void RunCoroutines ()
 		{
 			foreach (Coroutine co in coroutines.ToList())
 			{
 				if (co.done) continue;
 				if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; coroutines.Remove(co); continue; }
-				if (Ready(co, endOfFrame)) Advance(co);
+				if (Ready(co)) Advance(co);
 			}
 		}
 
@@ -297,7 +293,7 @@ namespace UnityEngine
 				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
 				if (y is Coroutine c && c.done) continue;
 				co.waitingFor = y;
-				co.waitStart = y is WaitForSecondsRealtime ? Time.realtimeSinceStartup : Time.time;
+				co.waitStart = Time.time;
 				return;
 			}
 		}
@@ -340,11 +336,5 @@ namespace UnityEngine
 			}
 			c.destroyed = true;
 		}
-	}
-
-	public partial class Coroutine
-	{
-		internal float waitStart;
-		internal float resumeAt (float seconds, bool real) { return waitStart + seconds; }
 	}
 }
