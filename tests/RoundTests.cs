@@ -70,7 +70,8 @@ public class RoundTests
 		Host.Key(KeyCode.UpArrow);
 		Host.Wait(0.5f);
 		Assert.True(Gameovermanager.gameover);
-		Assert.StartsWith("from", moveHead.instance.GetComponent<Animator>().triggers.Last());
+		// triggerEvents measures from each ray's far start: the bug met head-on is nearest the ray cast back.
+		Assert.Equal("fromBack", moveHead.instance.GetComponent<Animator>().triggers.Last());
 		Assert.StartsWith("from", moveHead.instance.tail.movingObstacleAnim.triggers.Last());
 		Assert.Empty(Engine.exceptions);
 	}

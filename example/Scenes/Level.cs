@@ -23,7 +23,7 @@ public static partial class Scenes
 		// Wider screens show more of the field.
 		Build.Add<ZoomOnRation>(camera.gameObject, z => z.cameraZoomConfig = new[] {
 			new RatioZoomHelper { start_ratio = 0, orthographicSize = 12 }, new RatioZoomHelper { start_ratio = 1, orthographicSize = 9 } });
-		Build.Add<BoxCollider>(Build.Obj("Ground", null, new Vector3(0, -0.5f, 0)), c => c.size = new Vector3(2 * fieldX + 10, 1, 2 * fieldZ + 10));
+		Build.Add<BoxCollider>(Build.Obj("Ground", null, new Vector3(0, -2.5f, 0)), c => c.size = new Vector3(2 * fieldX + 10, 5, 2 * fieldZ + 10));
 		// Stones beside the field.
 		Build.Add<duplicate>(Build.Obj("Stones"), d => { d.original = Build.Obj("Stone", null, new Vector3(-fieldX - 3, 0, -fieldZ)); d.anzahl = 3; });
 
@@ -97,12 +97,14 @@ public static partial class Scenes
 
 		// A bug walks across the field from the left now and then; a trigger on the right removes it.
 		GameObject bug = Build.Obj("Bug", null, new Vector3(-fieldX - 3, 0, 3), "MovingObstacle");
-		Build.Add<BoxCollider>(bug, c => { c.isTrigger = true; c.size = Vector3.one * 0.6f; });
+		Build.Add<BoxCollider>(bug, c => c.size = Vector3.one * 0.6f);
 		GameObject bugEnd = Build.Obj("BugEnd", null, new Vector3(fieldX + 3, 0, 3));
 		Build.Add<BoxCollider>(bugEnd, c => { c.isTrigger = true; c.size = new Vector3(1, 1, 2 * fieldZ); });
 		Build.Add<destroyTriggerByTag>(bugEnd);
 		Build.Add<animTriggerOnTriggerEnter>(bugEnd, a => { a.useTag = true; a.otherTag = "MovingObstacle"; a.anim = Build.Add<Animator>(bugEnd); });
-		Build.Add<bug>(bug, b => { b.movement = 0.01f; b.TargetFollowing = 0.01f; b.targetPosition = bugEnd.transform; });
+		Build.Add<bug>(bug, b => { b.movement = 0.01f; b.TargetFollowing = 0.01f; b.targetPosition = bugEnd.transform;
+			// The ray starts inside the bug, which it then passes, and finds the ground.
+			b.rayCastOffset = Vector3.up * 0.2f; });
 		bug.SetActive(false);
 		Build.Add<enableAfterXseconds>(Build.Obj("BugTimer"), e => { e.go = bug; e.timeToActivation = 20; });
 
