@@ -104,6 +104,9 @@ public class LevelTests
 		Assert.Equal("1/5", Text("body"));
 		Assert.Equal(0.3f / 1.1f, moveHead.instance.timePerSlot, 4);
 		Assert.Equal(new[] { "speedup" }, staticAnimatorTrigger.myAnimator.triggers);
+		// The cut segments stop counting once they are gone.
+		Host.Wait(2.5f);
+		Assert.Equal(Object.FindObjectsOfType<BodyCounter>().Count(b => b.countMe), BodyCounter.bodyCount);
 		Assert.Empty(Engine.exceptions);
 	}
 }

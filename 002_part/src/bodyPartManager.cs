@@ -113,7 +113,6 @@ public class bodyPartManager : MonoBehaviour
                 {
                     PowerUpManager.setAbilityGluttony(xpLevelingExecuter.speedupGluttonyDuration);
                 }
-                BodyCounter.bodyCount = 0;
                 maxBodyParts++;
                 mh.speedIncrease(speedMultiplierOnLengthDestroy);
                 staticAnimatorTrigger.setSceneAnimatorTrigger("speedup");
