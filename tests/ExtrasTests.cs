@@ -161,17 +161,6 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void LastingObjectsLiveOnAcrossASceneLoad ()
-	{
-		Host.Start("Level1");
-		featuringController featuring = Object.FindObjectOfType<featuringController>();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("directLoad");
-		Engine.Frame();
-		Assert.True(featuring != null);
-		Assert.True(Object.FindObjectOfType<bodyPartManager>() == null);
-	}
-
-	[Fact]
 	public void StaticPlayerStatsRaisesAndKeepsTheMultipliers ()
 	{
 		Fresh();

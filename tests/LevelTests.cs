@@ -6,7 +6,6 @@ using Xunit;
 public class LevelTests
 {
 	static string Head () { return Host.Show().Split('\n').Last(); }
-	static string Text (string name) { return Host.Show().Split('\n').First(l => l.StartsWith(name + ": ")).Substring(name.Length + 2); }
 
 	/// <summary>Moves the level's i-th food to a cell.</summary>
 	internal static GameObject FoodAt (int i, int x, int z)
@@ -79,8 +78,8 @@ public class LevelTests
 		Host.Wait(1);
 		Assert.True(food == null);
 		Assert.Equal(bodies + 1, BodyCounter.bodyCount);
-		Assert.Equal("1", Text("score"));
-		Assert.Equal("3/10", Text("body"));
+		Assert.Equal("1", Shown.Text("score"));
+		Assert.Equal("3/10", Shown.Text("body"));
 		Assert.Equal(foods, GameObject.FindGameObjectsWithTag("Food").Length);
 		// The new segment follows the head's path in front of the pre-body: each element one cell behind the one before.
 		Host.Wait(1);
@@ -101,7 +100,7 @@ public class LevelTests
 		FoodAt(1, 0, 2);
 		Host.Key(KeyCode.UpArrow);
 		Host.Wait(1.2f);
-		Assert.Equal("1/5", Text("body"));
+		Assert.Equal("1/5", Shown.Text("body"));
 		Assert.Equal(0.3f / 1.1f, moveHead.instance.timePerSlot, 4);
 		Assert.Equal(new[] { "speedup" }, staticAnimatorTrigger.myAnimator.triggers);
 		// The cut segments stop counting once they are gone.

@@ -7,7 +7,6 @@ using Xunit;
 
 public class MenuTests
 {
-	static string Text (string name) { return Object.FindObjectsOfType<Text>().First(t => t.name == name).text; }
 	static Button Button (string name) { return Object.FindObjectsOfType<Button>().First(b => b.name == name); }
 	static string Unlocked () { return SecurePlayerPrefs.GetString("unlockedPlayers", true); }
 
@@ -30,17 +29,17 @@ public class MenuTests
 		Engine.Reset();
 		SecurePlayerPrefs.SetString("unlockedPlayers", "Snake;Viper;", true);
 		Host.Start("directLoad", true);
-		Assert.Equal("Snake", Text("snakeName"));
+		Assert.Equal("Snake", Shown.Text("snakeName"));
 		Host.Mouse(new Vector2(300, 900), new Vector2(400, 900));
 		Host.Wait(3);
 		Host.Mouse(new Vector2(300, 900), new Vector2(400, 900));
 		Host.Wait(3);
-		Assert.Equal("Cobra", Text("snakeName"));
-		Assert.Equal("locked", Text("snakeState"));
+		Assert.Equal("Cobra", Shown.Text("snakeName"));
+		Assert.Equal("locked", Shown.Text("snakeState"));
 		Assert.True(Object.FindObjectOfType<PlayerSelector>().isSelectionStable());
 		Host.Mouse(new Vector2(400, 900), new Vector2(300, 900));
 		Host.Wait(3);
-		Assert.Equal("Viper", Text("snakeName"));
+		Assert.Equal("Viper", Shown.Text("snakeName"));
 		Assert.True(Host.Click("play"));
 		Host.Wait(0.5f);
 		Assert.Equal("Level1", SceneManager.GetActiveScene().name);
@@ -63,7 +62,7 @@ public class MenuTests
 		Assert.True(Host.Click("lotterie"));
 		Assert.Equal(0, CoinBank.getCoins());
 		Host.Wait(12);
-		Assert.Equal("Viper", Text("snakeName"));
+		Assert.Equal("Viper", Shown.Text("snakeName"));
 		Assert.Equal("Snake;Viper;", Unlocked());
 		Assert.Equal(2, SecurePlayerPrefs.GetInt("snakeCount", true));
 		Assert.Equal(1, GameObject.Find("fxOnUnlock").GetComponent<ParticleSystem>().playCount);
@@ -84,7 +83,7 @@ public class MenuTests
 		Host.Wait(12);
 		Assert.Equal(1, GameObject.Find("fxOnFail").GetComponent<ParticleSystem>().playCount);
 		Assert.Equal(1, PlayerPrefs.GetInt("failcnt"));
-		Assert.Equal("random ability", Text("newAbility"));
+		Assert.Equal("random ability", Shown.Text("newAbility"));
 		// The owned abilities count in the next level.
 		Assert.True(Host.Click("play"));
 		Host.Wait(0.5f);
@@ -99,14 +98,14 @@ public class MenuTests
 		Host.Start("directLoad");
 		Host.Mouse(new Vector2(300, 900), new Vector2(700, 900));
 		Host.Wait(3);
-		Assert.Equal("Dragon", Text("snakeName"));
+		Assert.Equal("Dragon", Shown.Text("snakeName"));
 		Assert.True(Host.Click("buy"));
 		Assert.Equal("Snake;", Unlocked());
 		UnityPurchasing.payAnswer = true;
 		try { Assert.True(Host.Click("buy")); }
 		finally { UnityPurchasing.payAnswer = false; }
 		Assert.Equal("Snake;Dragon;", Unlocked());
-		Assert.Equal("unlocked", Text("snakeState"));
+		Assert.Equal("unlocked", Shown.Text("snakeState"));
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -135,7 +134,7 @@ public class MenuTests
 		Host.Wait(0.5f);
 		Assert.Equal("directLoad", SceneManager.GetActiveScene().name);
 		// Level1 is the day's featured level: the coin counts twice.
-		Assert.Equal("2", Text("coins"));
+		Assert.Equal("2", Shown.Text("coins"));
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -6,7 +6,6 @@ using Xunit;
 
 public class MiniGameTests
 {
-	static string Text (string name) { return Object.FindObjectsOfType<Text>().First(t => t.name == name).text; }
 	static void Tap (int times) { for (int i = 0; i < times; i++) Host.Mouse(new Vector2(540, 700), new Vector2(540, 700)); }
 
 	[Fact]
@@ -22,8 +21,8 @@ public class MiniGameTests
 		Assert.True(Host.Click("start"));
 		Tap(3);
 		Host.Wait(0.1f);
-		Assert.Equal("6", Text("score"));
-		Assert.Equal("30", Text("timeLeft"));
+		Assert.Equal("6", Shown.Text("score"));
+		Assert.Equal("30", Shown.Text("timeLeft"));
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -34,17 +33,17 @@ public class MiniGameTests
 		Assert.True(Host.Click("start"));
 		Tap(12);
 		Host.Wait(30.5f);
-		Assert.Equal("12", Text("bestScore"));
-		Assert.Equal("100", Text("reward"));
-		Assert.Equal("200", Text("nextReward"));
+		Assert.Equal("12", Shown.Text("bestScore"));
+		Assert.Equal("100", Shown.Text("reward"));
+		Assert.Equal("200", Shown.Text("nextReward"));
 		Assert.Equal(100, CoinBank.getCoins());
-		Assert.Equal("0", Text("coins"));
+		Assert.Equal("0", Shown.Text("coins"));
 		Assert.NotNull(GameObject.Find("rewardOffer"));
 		Assert.Null(GameObject.Find("klicker"));
 		Assert.False(Host.Click("start"));
 		Host.Wait(5);
-		Assert.Equal("100", Text("coins"));
-		Assert.StartsWith("19:59:", Text("startLock"));
+		Assert.Equal("100", Shown.Text("coins"));
+		Assert.StartsWith("19:59:", Shown.Text("startLock"));
 		Host.Start("MiniGame", true);
 		Host.Wait(1.5f);
 		Assert.False(Host.Click("start"));

@@ -5,12 +5,6 @@ using Xunit;
 /// <summary>Issue 4: a round's outcome, through the level scene that the example builds.</summary>
 public class RoundTests
 {
-	static string Text (string name)
-	{
-		string line = Host.Show().Split('\n').FirstOrDefault(l => l.StartsWith(name + ": "));
-		return line == null ? null : line.Substring(name.Length + 2);
-	}
-
 	/// <summary>An object of the level's own prefab on a cell.</summary>
 	static GameObject At (GameObject prefab, int x, int z)
 	{
@@ -37,7 +31,7 @@ public class RoundTests
 		Host.Key(KeyCode.RightArrow);
 		Host.Wait(2);
 		Assert.True(Gameovermanager.gameover);
-		Assert.Equal("Game over", Text("gameover"));
+		Assert.Equal("Game over", Shown.Text("gameover"));
 		// The body fell apart: the pre-body flies off and is gone.
 		Assert.False(preBody.mainRigid.isKinematic);
 		Host.Wait(2);
@@ -45,11 +39,11 @@ public class RoundTests
 		// Nothing more is eaten.
 		At(Food, 5, 0);
 		Host.Wait(0.5f);
-		Assert.Equal("0", Text("score"));
+		Assert.Equal("0", Shown.Text("score"));
 		Assert.True(Host.Click("retry"));
 		Host.Wait(0.5f);
 		Assert.False(Gameovermanager.gameover);
-		Assert.Null(Text("gameover"));
+		Assert.Null(Shown.Text("gameover"));
 		Assert.Equal("head: cell (0, 0) direction (0, 1)", Host.Show().Split('\n').Last());
 		// Into its own body: turned back, the head runs into the tail.
 		Host.Key(KeyCode.UpArrow);
@@ -116,12 +110,12 @@ public class RoundTests
 			Host.Key(KeyCode.DownArrow);
 			Host.Wait(0.8f);
 			int coins = 2 * 2 * featuringController.featuringFactor;
-			Assert.Equal(coins.ToString(), Text("coins"));
+			Assert.Equal(coins.ToString(), Shown.Text("coins"));
 			Host.Wait(3);
 			Assert.True(Gameovermanager.gameover);
 			Assert.True(Host.Click("retry"));
 			Host.Wait(0.5f);
-			Assert.Equal(coins.ToString(), Text("coins"));
+			Assert.Equal(coins.ToString(), Shown.Text("coins"));
 			Assert.Equal(2, featuringController.featuringFactor);
 		}
 		finally { xpLevelingExecuter.additionaAbilityCoins = 0; }
@@ -146,17 +140,17 @@ public class RoundTests
 		Host.Wait(0.5f);
 		Assert.True(PowerUpManager.isSlow);
 		Host.Wait(0.4f);
-		Assert.Equal("4/10", Text("body"));
+		Assert.Equal("4/10", Shown.Text("body"));
 		Host.Wait(0.65f);
 		// The diet cut the long body once.
-		Assert.Equal("1/10", Text("body"));
+		Assert.Equal("1/10", Shown.Text("body"));
 		Assert.Equal(1, diet._cState.__numberReached);
 		Host.Wait(0.3f);
 		Assert.True(PowerUpManager.isGluttony);
-		Assert.Equal("1/10", Text("body"));
-		Assert.Equal("3", Text("score"));
+		Assert.Equal("1/10", Shown.Text("body"));
+		Assert.Equal("3", Shown.Text("score"));
 		Host.Wait(0.55f);
-		Assert.Equal("5", Text("score"));
+		Assert.Equal("5", Shown.Text("score"));
 		Assert.Equal(counted + 4, achivement_collectPowerups.instance.trackedValue);
 		Assert.True(challenge_powerUp3diff.colSlow && challenge_powerUp3diff.colDiet && challenge_powerUp3diff.colGlut && challenge_powerUp3diff.colPMult);
 		// Each state ends by itself.
@@ -178,15 +172,15 @@ public class RoundTests
 		gem.transform.position = new Vector3(0, 0, 2);
 		Host.Key(KeyCode.UpArrow);
 		Host.Wait(1);
-		Assert.Equal("1/3", Text("collectables"));
+		Assert.Equal("1/3", Shown.Text("collectables"));
 		Assert.True(SecurePlayerPrefs.HasKey("gem1"));
 		Assert.Equal(found + 1, achievement_CollectableUnlockCharacters.instance.trackedValue);
-		Assert.Equal("1", Text("stars"));
+		Assert.Equal("1", Shown.Text("stars"));
 		Host.Wait(2);
 		Assert.True(Host.Click("retry"));
 		Host.Wait(0.5f);
 		Assert.True(Object.FindObjectOfType<CollectableSpawner>().__wasAlreadyUnlocked);
-		Assert.Equal("1", Text("stars"));
+		Assert.Equal("1", Shown.Text("stars"));
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -195,21 +189,21 @@ public class RoundTests
 	{
 		Engine.Reset();
 		SecurePlayerPrefs.SetBool("LevelProgress_Level1star_col", true, true);
-		SecurePlayerPrefs.SetString("unlockedPlayers", "Snake,Viper,Cobra", true);
+		SecurePlayerPrefs.SetString("unlockedPlayers", "Snake;Viper;Cobra;", true);
 		SecurePlayerPrefs.SetInt("LevelProgress_Level1_Overallscore", 49999, true);
 		Host.Start("Level1", true);
 		Host.Wait(0.5f);
-		Assert.Equal("2", Text("stars"));
+		Assert.Equal("2", Shown.Text("stars"));
 		// The overall score star: one more point over all rounds of the level.
 		At(Food, 0, 1);
 		Host.Key(KeyCode.UpArrow);
 		Host.Wait(3);
 		Assert.True(Gameovermanager.gameover);
-		Assert.Equal("3", Text("stars"));
+		Assert.Equal("3", Shown.Text("stars"));
 		Assert.Equal(3, LevelProgressAndBalance.getStarCount("Level1"));
 		Assert.True(Host.Click("retry"));
 		Host.Wait(0.5f);
-		Assert.Equal("3", Text("stars"));
+		Assert.Equal("3", Shown.Text("stars"));
 		var coins = Object.FindObjectOfType<LevelProgressAndBalance>().CoinSpawner;
 		Assert.Equal(5f * 0.66f, coins.minTimeBetweenSpawn, 4);
 		Assert.Equal(4, Object.FindObjectOfType<GoodiesSpawner>().maxFood);
@@ -229,18 +223,18 @@ public class RoundTests
 		At(Food, 0, 1);
 		Host.Key(KeyCode.UpArrow);
 		Host.Wait(0.5f);
-		Assert.Equal("1/2", Text("challengeProgress"));
+		Assert.Equal("1/2", Shown.Text("challengeProgress"));
 		Assert.Equal(0.5f, Object.FindObjectOfType<ChallengeTimer>().challengePercentage_Slider.value);
 		At(Food, 0, 3);
 		Host.Wait(0.6f);
-		Assert.Equal("2/2", Text("challengeProgress"));
+		Assert.Equal("2/2", Shown.Text("challengeProgress"));
 		Assert.True(eat._cState.isCompleted);
 		Host.Wait(1.5f);
 		Assert.True(Gameovermanager.gameover);
-		Assert.Equal("100", Text("challengeReward"));
+		Assert.Equal("100", Shown.Text("challengeReward"));
 		Host.Wait(5);
 		Assert.Equal(100, CoinBank.getCoins());
-		Assert.Equal("100", Text("coins"));
+		Assert.Equal("100", Shown.Text("coins"));
 		Assert.True(eat._cState.rewardExecuted);
 		Assert.Equal(completed + 1, achievement_compl_daily_challenges.instance.trackedValue);
 		Assert.Empty(Engine.exceptions);

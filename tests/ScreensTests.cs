@@ -104,7 +104,6 @@ public class ScreensTests
 		Menu();
 		Host.Slide("Volume", 25);
 		Assert.Equal(0.25f, AudioListener.volume);
-		Host.Slide("Volume", 100);
 		Assert.Empty(Engine.exceptions);
 	}
 

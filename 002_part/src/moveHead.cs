@@ -177,16 +177,12 @@ public class moveHead : MonoBehaviour
 	{
 		if (firstBodyElement != tail)
 		{
-			tail.A.transform.position = firstBodyElement.A.transform.position;
-			tail.B.transform.position = firstBodyElement.B.transform.position;
-			tail.C.transform.position = firstBodyElement.C.transform.position;
-			tail.D.transform.position = firstBodyElement.D.transform.position;
+			tail.setABCD(firstBodyElement.A.transform.position, firstBodyElement.B.transform.position, firstBodyElement.C.transform.position, firstBodyElement.D.transform.position);
 			firstBodyElement.destroyFollowingBodies(randomDesintegration);
 			firstBodyElement = tail;
 			tail.prevBodyElement = null;
 			tail.head = this;
 			tail.cyclesToStall = -1;
-			tail.recalcKeyPoints();
 			tail.setInMovementPosition(getActualPercentage(), true, false);
 			tail.calcInterpolatedBones(getActualPercentage());
 		}
