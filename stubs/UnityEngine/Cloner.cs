@@ -13,7 +13,7 @@ namespace UnityEngine
 	{
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		internal static Object Clone (Object original, Transform parent)
+		internal static Object Clone (Object original, Transform parent, Action<Transform> place = null)
 		{
 			GameObject source = original is Component oc ? oc.gameObject : original as GameObject;
 			if (source == null) return original;
@@ -33,6 +33,8 @@ namespace UnityEngine
 							CopyFields(c, (Component)pair.Value, map);
 							if (c is MonoBehaviour) FillSerializedNulls(pair.Value);
 						}
+					// Placed before the copy's Awake, as the engine does.
+					if (place != null) place(copy.transform);
 				}
 				finally { Engine.buildingPrefab = was; }
 			});

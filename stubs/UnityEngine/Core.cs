@@ -33,11 +33,7 @@ namespace UnityEngine
 		public static T Instantiate<T> (T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			T copy = (T)Cloner.Clone(original, null);
-			Transform t = copy is GameObject g ? g.transform : ((Component)(Object)copy).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return copy;
+			return (T)Cloner.Clone(original, null, t => { t.position = position; t.rotation = rotation; });
 		}
 
 		public static void Destroy (Object obj) { Engine.Destroy(obj, 0f); }
@@ -107,7 +103,7 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false)
 		{
 			var list = new List<T>();
-			Collect(this, includeInactive, list);
+			if (includeInactive || activeInHierarchy) Collect(this, includeInactive, list);
 			return list.ToArray();
 		}
 		static void Collect<T> (GameObject go, bool includeInactive, List<T> list)

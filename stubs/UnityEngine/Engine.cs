@@ -80,7 +80,9 @@ namespace UnityEngine
 				{
 					var list = deferred.ToList();
 					deferred.Clear();
-					foreach (GameObject go in list) if (go.live) Activate(go, false);
+					// Each script once, its object's children too: those added while it was off weren't queued.
+					foreach (MonoBehaviour mb in list.Where(g => g.live).SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>()).Distinct().ToList())
+						if (mb.gameObject.live && !mb.awoken) Wake(mb);
 				}
 			}
 		}
@@ -91,7 +93,7 @@ namespace UnityEngine
 		{
 			Time.Advance(dt);
 			foreach (MonoBehaviour mb in Behaviours())
-				if (!mb.started && mb.isActiveAndEnabled) { mb.started = true; RunStart(mb); }
+				if (!mb.started && mb.awoken && mb.isActiveAndEnabled) { mb.started = true; RunStart(mb); }
 			fixedAccumulator += Time.deltaTime;
 			float frameDelta = Time.deltaTime;
 			while (Time.timeScale > 0 && fixedAccumulator >= Time.fixedDeltaTime)
@@ -159,7 +161,8 @@ namespace UnityEngine
 		internal static void ActivationChanged (GameObject go, bool active)
 		{
 			if (deferDepth > 0 && active) { if (!deferred.Contains(go)) deferred.Add(go); return; }
-			if (active) Activate(go, true);
+			if (active)
+				foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>()) Wake(mb);
 			else
 				foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>(true))
 				{
@@ -178,11 +181,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		static void Activate (GameObject go, bool descend)
-		{
-			foreach (MonoBehaviour mb in (descend ? go.GetComponentsInChildren<MonoBehaviour>() : go.GetComponents<MonoBehaviour>()))
-				if (mb.gameObject.live) Wake(mb);
-		}
 
 		static void Wake (MonoBehaviour mb)
 		{
