@@ -33,7 +33,6 @@ public class LevelTests
 	/// <summary>Each stored scheme steers by its own input, from a head heading up: a swipe right or a tap turns it right.</summary>
 	[Theory]
 	[InlineData(0, 540, 900, 900, 900)]
-	[InlineData(4, 540, 900, 900, 900)]
 	[InlineData(1, 880, 200, 880, 200)]
 	[InlineData(2, 780, 320, 780, 320)]
 	[InlineData(3, 880, 450, 880, 450)]
@@ -51,6 +50,25 @@ public class LevelTests
 		Host.Wait(0.5f);
 		Assert.EndsWith("direction (1, 0)", Head());
 		Assert.NotEqual("head: cell (0, 0) direction (1, 0)", Head());
+		Assert.Empty(Engine.exceptions);
+	}
+
+	/// <summary>Swipe with a break takes one turn a drag; without a break (4) a drag that goes on turns again.</summary>
+	[Theory]
+	[InlineData(0, "direction (1, 0)")]
+	[InlineData(4, "direction (0, 1)")]
+	public void ASwipeWithoutABreakTurnsAgainWithinOneDrag (int scheme, string direction)
+	{
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetInt("ControlSheme", scheme);
+		Host.Start("Level1", true);
+		Host.Key(KeyCode.UpArrow);
+		Input.PressMouse(0, new Vector2(540, 900));
+		for (int i = 1; i <= 6; i++) { Input.MoveMouse(new Vector2(540 + 60 * i, 900)); Engine.Frame(); }
+		for (int i = 1; i <= 6; i++) { Input.MoveMouse(new Vector2(900, 900 + 60 * i)); Engine.Frame(); }
+		Input.ReleaseMouse(0);
+		Host.Wait(0.5f);
+		Assert.EndsWith(direction, Head());
 		Assert.Empty(Engine.exceptions);
 	}
 
