@@ -165,10 +165,9 @@ public class RoundTests
 	{
 		Host.Start("Level1");
 		int found = achievement_CollectableUnlockCharacters.instance.trackedValue;
-		var spawner = Object.FindObjectOfType<CollectableSpawner>();
-		Assert.False(spawner.__wasAlreadyUnlocked);
-		spawner.spawn();
-		GameObject gem = GameObject.FindGameObjectWithTag("Collectable");
+		// It comes once, within its spawn time.
+		Host.Wait(60);
+		GameObject gem = Assert.Single(GameObject.FindGameObjectsWithTag("Collectable"));
 		gem.transform.position = new Vector3(0, 0, 2);
 		Host.Key(KeyCode.UpArrow);
 		Host.Wait(1);
@@ -179,8 +178,9 @@ public class RoundTests
 		Host.Wait(2);
 		Assert.True(Host.Click("retry"));
 		Host.Wait(0.5f);
-		Assert.True(Object.FindObjectOfType<CollectableSpawner>().__wasAlreadyUnlocked);
 		Assert.Equal("1", Shown.Text("stars"));
+		Host.Wait(60);
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Collectable"));
 		Assert.Empty(Engine.exceptions);
 	}
 
