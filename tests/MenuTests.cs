@@ -75,10 +75,16 @@ public class MenuTests
 	{
 		Engine.Reset();
 		SecurePlayerPrefs.SetString("unlockedPlayers", "Snake;Viper;Cobra;", true);
-		foreach (string k in xpLevelingExecuter.abilityKeys) SecurePlayerPrefs.SetBool(k, true, true);
-		CoinBank.addCoins(100);
+		CoinBank.addCoins(200);
 		Host.Start("directLoad", true);
 		Host.Wait(0.5f);
+		// With no ability yet, the spin wins one.
+		Assert.True(Host.Click("lotterie"));
+		Host.Wait(12);
+		Assert.Single(xpLevelingExecuter.abilityKeys, k => SecurePlayerPrefs.GetBool(k, true));
+		Assert.Equal(1, GameObject.Find("fxOnUnlock").GetComponent<ParticleSystem>().playCount);
+		// With all of them owned, it fails.
+		foreach (string k in xpLevelingExecuter.abilityKeys) SecurePlayerPrefs.SetBool(k, true, true);
 		Assert.True(Host.Click("lotterie"));
 		Host.Wait(12);
 		Assert.Equal(1, GameObject.Find("fxOnFail").GetComponent<ParticleSystem>().playCount);
