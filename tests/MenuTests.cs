@@ -105,7 +105,13 @@ public class MenuTests
 		Host.Mouse(new Vector2(300, 900), new Vector2(700, 900));
 		Host.Wait(3);
 		Assert.Equal("Dragon", Shown.Text("snakeName"));
-		Assert.True(Host.Click("buy"));
+		var log = new System.IO.StringWriter();
+		System.IO.TextWriter console = System.Console.Out;
+		System.Console.SetOut(log);
+		try { Assert.True(Host.Click("buy")); Assert.True(Host.Click("restore")); }
+		finally { System.Console.SetOut(console); }
+		Assert.Contains("OnPurchaseFailed", log.ToString());
+		Assert.Contains("RestorePurchases FAIL. Not supported on this platform", log.ToString());
 		Assert.Equal("Snake;", Unlocked());
 		UnityPurchasing.payAnswer = true;
 		try { Assert.True(Host.Click("buy")); }
