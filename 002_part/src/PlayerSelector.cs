@@ -118,7 +118,7 @@ public class PlayerSelector : MonoBehaviour
 
 	public void unlockPlayerByName (string name)
 	{
-		if (!unlocked.Contains(name + ";"))
+		if (!isUnlocked(name))
 		{
 			unlocked += name + ";";
 			saveUnlocks();
@@ -133,7 +133,12 @@ public class PlayerSelector : MonoBehaviour
 
 	bool isUnlocked (int i)
 	{
-		return unlocked.Contains(items[i].SnakeName + ";");
+		return isUnlocked(items[i].SnakeName);
+	}
+
+	bool isUnlocked (string name)
+	{
+		return System.Array.IndexOf(unlocked.Split(';'), name) >= 0;
 	}
 
 	public string getSelectedSnakeName ()

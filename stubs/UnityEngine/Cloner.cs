@@ -45,7 +45,6 @@ namespace UnityEngine
 		{
 			var go = new GameObject(source.name, source.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
 			go.tag = source.tag;
-			go.layer = source.layer;
 			go.activeSelfValue = source.activeSelf;
 			map[source] = go;
 			map[source.transform] = go.transform;

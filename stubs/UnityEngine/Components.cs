@@ -176,10 +176,9 @@ namespace UnityEngine
 		public float volume = 1, time;
 		public bool loop, playOnAwake = true;
 		public bool isPlaying { get; private set; }
-		public static readonly List<AudioClip> playedAtPoint = new List<AudioClip>();
 		public void Play () { isPlaying = true; time = 0; }
 		public void Stop () { isPlaying = false; }
-		public static void PlayClipAtPoint (AudioClip c, Vector3 position) { playedAtPoint.Add(c); }
+		public static void PlayClipAtPoint (AudioClip c, Vector3 position) { }
 	}
 
 	public static class AudioListener

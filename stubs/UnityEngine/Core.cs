@@ -65,7 +65,6 @@ namespace UnityEngine
 		internal bool keptOnLoad;
 		internal readonly bool isPrefab;
 		public string tag = "Untagged";
-		public int layer;
 		public Transform transform { get; private set; }
 
 		public GameObject () : this("New Game Object") { }

@@ -100,7 +100,6 @@ namespace UnityEngine
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
-				Time.fixedTime += Time.fixedDeltaTime;
 				foreach (MonoBehaviour mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled) Send(mb, "FixedUpdate");
 				Physics.Simulate();
 			}

@@ -8,15 +8,11 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup, fixedTime;
+		public static float time, deltaTime, realtimeSinceStartup;
 		public static float timeScale = 1f, fixedDeltaTime = 0.02f;
-		public static int frameCount;
-		internal static void Reset () { time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = fixedTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0; }
+		internal static void Reset () { time = deltaTime = realtimeSinceStartup = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
 		internal static void Advance (float dt)
 		{
-			frameCount++;
-			unscaledDeltaTime = dt;
-			unscaledTime += dt;
 			realtimeSinceStartup += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
