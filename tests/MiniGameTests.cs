@@ -63,8 +63,12 @@ public class MiniGameTests
 		Assert.Equal(3, cobra.childCount);
 		Assert.NotNull(GameObject.Find("foodFew"));
 		Assert.Null(GameObject.Find("foodMany"));
+		Vector3 parked = snakes.GetChild(1).position;
 		Assert.True(Host.Click("start"));
-		Tap(100);
+		// Eating, it moves along moveCurve.
+		float moved = 0;
+		for (int i = 0; i < 100; i++) { Tap(1); moved = Mathf.Max(moved, Mathf.Abs(snakes.GetChild(1).position.z - parked.z)); }
+		Assert.InRange(moved, 0.1f, 0.5f);
 		var mgc = MiniGameController.instance;
 		Assert.Contains("eat", cobra.GetComponent<Animator>().triggers);
 		Assert.True(mgc.foodParticle.emission.rate.constantMax > 10);
