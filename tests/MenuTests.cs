@@ -29,6 +29,7 @@ public class MenuTests
 		Engine.Reset();
 		SecurePlayerPrefs.SetString("unlockedPlayers", "Snake;Viper;", true);
 		Host.Start("directLoad", true);
+		Assert.True(Host.Click("FirstStartDone"));
 		Assert.Equal("Snake", Shown.Text("snakeName"));
 		Host.Mouse(new Vector2(300, 900), new Vector2(400, 900));
 		Host.Wait(3);
@@ -55,18 +56,23 @@ public class MenuTests
 	public void TheLotteryTakesItsCoinsAndUnlocksWhereItStops ()
 	{
 		Host.Start("directLoad");
+		Assert.True(Host.Click("FirstStartDone"));
 		Host.Wait(0.5f);
 		Assert.False(Button("lotterie").interactable);
 		CoinBank.addCoins(100);
 		Host.Wait(0.5f);
 		Assert.True(Host.Click("lotterie"));
-		Assert.Equal(0, CoinBank.getCoins());
+		Assert.Equal("0", Shown.Text("coins"));
+		CoinBank.addCoins(100);
+		Host.Wait(0.3f);
+		Assert.False(Host.Click("lotterie"));
+		Assert.Equal("100", Shown.Text("coins"));
 		Host.Wait(12);
 		Assert.Equal("Viper", Shown.Text("snakeName"));
 		Assert.Equal("Snake;Viper;", Unlocked());
 		Assert.Equal(2, SecurePlayerPrefs.GetInt("snakeCount", true));
 		Assert.Equal(1, GameObject.Find("fxOnUnlock").GetComponent<ParticleSystem>().playCount);
-		Assert.False(Button("lotterie").interactable);
+		Assert.True(Host.Click("lotterie"));
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -77,6 +83,7 @@ public class MenuTests
 		SecurePlayerPrefs.SetString("unlockedPlayers", "Snake;Viper;Cobra;", true);
 		CoinBank.addCoins(200);
 		Host.Start("directLoad", true);
+		Assert.True(Host.Click("FirstStartDone"));
 		Host.Wait(0.5f);
 		// With no ability yet, the spin wins one.
 		Assert.True(Host.Click("lotterie"));
@@ -102,6 +109,7 @@ public class MenuTests
 	public void TheStoreUnlocksOnlyAPaidCharacter ()
 	{
 		Host.Start("directLoad");
+		Assert.True(Host.Click("FirstStartDone"));
 		Host.Mouse(new Vector2(300, 900), new Vector2(700, 900));
 		Host.Wait(3);
 		Assert.Equal("Dragon", Shown.Text("snakeName"));
@@ -125,6 +133,7 @@ public class MenuTests
 	public void EscapePausesTheRoundAndLeadsBackToTheMenuWithTheRoundsCoins ()
 	{
 		Host.Start("directLoad");
+		Assert.True(Host.Click("FirstStartDone"));
 		Assert.True(Host.Click("play"));
 		Host.Wait(0.5f);
 		Host.Key(KeyCode.UpArrow);
@@ -145,8 +154,8 @@ public class MenuTests
 		Host.Key(KeyCode.Escape);
 		Host.Wait(0.5f);
 		Assert.Equal("directLoad", SceneManager.GetActiveScene().name);
-		// Level1 is the day's featured level: the coin counts twice.
-		Assert.Equal("2", Shown.Text("coins"));
+		// The coin counts twice if Level1 is the day's featured level.
+		Assert.Equal(featuringController.isFeatured("Level1") ? "2" : "1", Shown.Text("coins"));
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -14,6 +14,7 @@ public class MiniGameTests
 		Engine.Reset();
 		SecurePlayerPrefs.SetInt("progressScore", 20, true);
 		Host.Start("directLoad", true);
+		Assert.True(Host.Click("FirstStartDone"));
 		Assert.True(Host.Click("miniGame"));
 		Host.Wait(0.5f);
 		Assert.Equal("MiniGame", SceneManager.GetActiveScene().name);
@@ -46,6 +47,7 @@ public class MiniGameTests
 		Assert.StartsWith("19:59:", Shown.Text("startLock"));
 		Host.Start("MiniGame", true);
 		Host.Wait(1.5f);
+		Assert.Equal("12", Shown.Text("bestScore"));
 		Assert.False(Host.Click("start"));
 		Assert.Empty(Engine.exceptions);
 	}

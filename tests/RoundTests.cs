@@ -116,7 +116,6 @@ public class RoundTests
 			Assert.True(Host.Click("retry"));
 			Host.Wait(0.5f);
 			Assert.Equal(coins.ToString(), Shown.Text("coins"));
-			Assert.Equal(2, featuringController.featuringFactor);
 		}
 		finally { xpLevelingExecuter.additionaAbilityCoins = 0; }
 		Assert.Empty(Engine.exceptions);

@@ -202,9 +202,11 @@ public class ScreensTests
 	{
 		Host.Start("directLoad");
 		Assert.Equal("Swipe to steer, eat to grow", Shown("Welcome"));
-		Assert.Null(Shown("Framerate"));
+		Assert.Null(Shown("Framerate") ?? Shown("snakeName"));
+		Assert.False(Host.Click("play"));
 		Assert.True(PlayerPrefs.HasKey("actualColorIndex"));
 		Host.Click("FirstStartDone");
+		Assert.Equal("Snake", Shown("snakeName"));
 		Host.Click("NextColor");
 		Host.Start("directLoad", true);
 		Assert.Null(Shown("Welcome"));
@@ -262,20 +264,26 @@ public class ScreensTests
 	{
 		Host.Start("Intro");
 		Load("directLoad");
-		Load("Level1");
-		Host.Wait(0.2f);
+		Host.Click("FirstStartDone");
+		string featured = featuringController.isFeatured("Level1") ? "Level1" : "Level2";
+		Assert.True(Host.Click(featured == "Level1" ? "play" : "level2"));
+		Host.Wait(0.3f);
+		Assert.Equal(featured, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		Assert.NotNull(Shown("FeaturedLevel"));
 		CoinAtTheHead();
 		Assert.Equal("2", Shown("coins"));
-		// Another level stored as today's: it stays featured all day, and Level1 pays once.
-		SecurePlayerPrefs.SetString("lastFreaturedMap", "Level2", true);
-		Host.Start("Intro", true);
-		Load("directLoad");
-		Load("Level1");
+		// The other level pays once, with no badge; its retry loads it again.
+		string other = featured == "Level1" ? "Level2" : "Level1";
+		Load(other);
 		Host.Wait(0.2f);
 		Assert.Null(Shown("FeaturedLevel"));
 		CoinAtTheHead();
 		Assert.Equal("1", Shown("coins"));
+		Host.Key(KeyCode.RightArrow);
+		Host.Wait(2);
+		Assert.True(Host.Click("retry"));
+		Host.Wait(0.3f);
+		Assert.Equal(other, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		Assert.Empty(Engine.exceptions);
 	}
 }

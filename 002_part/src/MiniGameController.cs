@@ -377,15 +377,12 @@ public class MiniGameController : MonoBehaviour
             __progressScore = SecurePlayerPrefs.GetInt(progressScoreKey, true);
             // A progress score of 10 gives 1 point per click, and 25 gives 2.5.
             __pointsPerClick = __progressScore / 10.0f;
-
-            // The stored best is only read here when the progress key exists; otherwise it shows 0
-            // until game over reads it.
-            __maxScore = SecurePlayerPrefs.GetInt(KeyKlickerMaxScore, true);
         }
         else
         {
             __pointsPerClick = 1;
         }
+        __maxScore = SecurePlayerPrefs.GetInt(KeyKlickerMaxScore, true);
 
         if (maxScoreValue != null)
         {

@@ -170,15 +170,15 @@ public class moveBody : MonoBehaviour {
 
 	/// <summary>
 	/// Destroys every element after this one, tail end first, and returns the last element of the
-	/// chain. That last element is neither flagged nor destroyed, only untagged.
+	/// chain. That last element is neither flagged nor destroyed, and keeps its tag.
 	/// </summary>
 	public moveBody destroyFollowingBodies (bool randomDesintegration = false)
 	{
-		if (col != null) {
-			col.gameObject.tag = "Untagged";
-		}
 		if (nextBodyElement == null) {
 			return this;
+		}
+		if (col != null) {
+			col.gameObject.tag = "Untagged";
 		}
 		wasDestroyed = true;
 		moveBody returnMB = nextBodyElement.destroyFollowingBodies (randomDesintegration);

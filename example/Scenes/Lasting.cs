@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
 	/// <summary>The levels a day's featured map is picked from.</summary>
-	static readonly string[] levels = { "Level1" };
+	static readonly string[] levels = { "Level1", "Level2" };
 
 	/// <summary>What lives on across scenes (dontDestroy), made by the intro; a scene started directly makes it once too.</summary>
 	static void Lasting ()

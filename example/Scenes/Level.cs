@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -112,7 +113,7 @@ public static partial class Scenes
 		GameObject over = Build.Obj("GameoverPanel", ui);
 		Build.Text("gameover", over.transform, "Game over");
 		Build.Add<copyText>(Build.Text("finalScore", over.transform).gameObject, c => c.sourceText = score);
-		GameObject retry = Loader("Level1"), toMenu = Loader("directLoad");
+		GameObject retry = Loader(SceneManager.GetActiveScene().name), toMenu = Loader("directLoad");
 		Build.Button("retry", over.transform, () => retry.SetActive(true));
 		Button menu = Build.Button("menu", over.transform, () => toMenu.SetActive(true));
 		Build.Add<TestForPossibleLotterie>(ui.gameObject, t => t.lotteriePossibleButtonAnimator = Build.Add<Animator>(menu.gameObject));

@@ -68,14 +68,17 @@ public static partial class Scenes
 		fail.SetActive(false);
 		Button lotterieButton = Build.Button("lotterie", canvas, lotterie.startLotterie);
 		Button play = LoadButton("play", canvas, "Level1");
+		Button level2 = LoadButton("level2", canvas, "Level2");
 		Button miniGame = LoadButton("miniGame", canvas, "MiniGame");
 		Button buy = Build.Button("buy", canvas, purchaser.UI_purchase_actualSnake);
 		Build.Button("restore", canvas, purchaser.UI_restore);
 		swipe.lm = lotterie;
 		lotterie.ps = selector;
 		lotterie.startLotterieButton = lotterieButton;
-		lotterie.coinValue = Build.Text("lotterieCoins", canvas);
-		lotterie.ButtonsToDeaktWhileLotterie = new[] { play, miniGame, buy };
+		// The menu's one coin figure: the lottery shows the bank's coins and follows them.
+		lotterie.coinValue = Build.Text("coins", canvas);
+		lotterie.ButtonsToDeaktWhileLotterie = new[] { play, level2, miniGame, buy };
+		lotterie.objectsToDeaktWhileLotterie = new[] { lotterieButton.gameObject };
 		lotterie.buttonAnim = Build.Add<Animator>(lotterieButton.gameObject);
 		lotterie.fxOnUnlock = Build.Add<ParticleSystem>(Build.Obj("fxOnUnlock"));
 		lotterie.fxOnFail = Build.Add<ParticleSystem>(Build.Obj("fxOnFail"));
@@ -83,8 +86,9 @@ public static partial class Scenes
 		lotterie.buttonManager = abilityButtons;
 		Build.Add<TestForPossibleLotterie>(Build.Obj("TestForPossibleLotterie"), t => t.lotteriePossibleButtonAnimator = lotterie.buttonAnim);
 
-		Build.Add<MoneyCounter>(Build.Obj("MoneyCounter"), m => m.moneyText = new[] { Build.Text("coins", canvas) });
+		// Credits the achievement claims; the lottery's figure shows them.
+		Build.Add<MoneyCounter>(Build.Obj("MoneyCounter"));
 		Build.Add<ExitScript>(Build.Obj("ExitScript"));
-		MenuScreens();
+		MenuScreens(canvas.GetComponent<Canvas>());
 	}
 }

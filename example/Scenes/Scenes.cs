@@ -10,6 +10,7 @@ public static partial class Scenes
 		Engine.AddScene("Intro", Intro);
 		Engine.AddScene("directLoad", Menu);
 		Engine.AddScene("Level1", Level);
+		Engine.AddScene("Level2", Level);
 		Engine.AddScene("MiniGame", MiniGame);
 	}
 }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
 	/// <summary>The menu's screens in "directLoad": settings, links, XP bar and first start, each on its canvas; the achievements canvas shown.</summary>
-	static void MenuScreens ()
+	static void MenuScreens (Canvas menu)
 	{
 		// A key the first start writes: the colour manager then applies its first colour.
 		Build.Add<defaultPlayerPrefsKey>(Build.Obj("DefaultKeys"), d => { d.key = "actualColorIndex"; d.value = "0"; });
@@ -86,8 +86,10 @@ public static partial class Scenes
 		Canvas first = Build.Canvas("FirstStart").GetComponent<Canvas>();
 		first.enabled = false;
 		Build.Text("Welcome", first.transform, "Swipe to steer, eat to grow");
-		Build.Add<firstStartCanvasSetter>(first.gameObject, f => { f.canvasToActivate = first; f.canvasToDeactivate = screens; });
-		Build.Button("FirstStartDone", first.transform, () => { foreach (Canvas c in screens) c.enabled = true; first.enabled = false; });
+		// The first start hides the menu with the screens until the welcome is done.
+		Canvas[] hidden = screens.Append(menu).ToArray();
+		Build.Add<firstStartCanvasSetter>(first.gameObject, f => { f.canvasToActivate = first; f.canvasToDeactivate = hidden; });
+		Build.Button("FirstStartDone", first.transform, () => { foreach (Canvas c in hidden) c.enabled = true; first.enabled = false; });
 	}
 
 	/// <summary>A level's screen parts, made last in the level on its UI canvas: the featured-level badge and the level's colour.</summary>
