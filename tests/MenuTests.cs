@@ -28,8 +28,7 @@ public class MenuTests
 	{
 		Engine.Reset();
 		SecurePlayerPrefs.SetString("unlockedPlayers", "Snake;Viper;", true);
-		Host.Start("directLoad", true);
-		Assert.True(Host.Click("FirstStartDone"));
+		Assert.True(ScreensTests.Menu(true));
 		Assert.Equal("Snake", Shown.Text("snakeName"));
 		Host.Mouse(new Vector2(300, 900), new Vector2(400, 900));
 		Host.Wait(3);
@@ -55,8 +54,7 @@ public class MenuTests
 	[Fact]
 	public void TheLotteryTakesItsCoinsAndUnlocksWhereItStops ()
 	{
-		Host.Start("directLoad");
-		Assert.True(Host.Click("FirstStartDone"));
+		Assert.True(ScreensTests.Menu());
 		Host.Wait(0.5f);
 		Assert.False(Button("lotterie").interactable);
 		CoinBank.addCoins(100);
@@ -82,8 +80,7 @@ public class MenuTests
 		Engine.Reset();
 		SecurePlayerPrefs.SetString("unlockedPlayers", "Snake;Viper;Cobra;", true);
 		CoinBank.addCoins(200);
-		Host.Start("directLoad", true);
-		Assert.True(Host.Click("FirstStartDone"));
+		Assert.True(ScreensTests.Menu(true));
 		Host.Wait(0.5f);
 		// With no ability yet, the spin wins one.
 		Assert.True(Host.Click("lotterie"));
@@ -108,8 +105,7 @@ public class MenuTests
 	[Fact]
 	public void TheStoreUnlocksOnlyAPaidCharacter ()
 	{
-		Host.Start("directLoad");
-		Assert.True(Host.Click("FirstStartDone"));
+		Assert.True(ScreensTests.Menu());
 		Host.Mouse(new Vector2(300, 900), new Vector2(700, 900));
 		Host.Wait(3);
 		Assert.Equal("Dragon", Shown.Text("snakeName"));
@@ -132,8 +128,7 @@ public class MenuTests
 	[Fact]
 	public void EscapePausesTheRoundAndLeadsBackToTheMenuWithTheRoundsCoins ()
 	{
-		Host.Start("directLoad");
-		Assert.True(Host.Click("FirstStartDone"));
+		Assert.True(ScreensTests.Menu());
 		Assert.True(Host.Click("play"));
 		Host.Wait(0.5f);
 		Host.Key(KeyCode.UpArrow);

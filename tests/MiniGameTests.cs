@@ -13,8 +13,7 @@ public class MiniGameTests
 	{
 		Engine.Reset();
 		SecurePlayerPrefs.SetInt("progressScore", 20, true);
-		Host.Start("directLoad", true);
-		Assert.True(Host.Click("FirstStartDone"));
+		Assert.True(ScreensTests.Menu(true));
 		Assert.True(Host.Click("miniGame"));
 		Host.Wait(0.5f);
 		Assert.Equal("MiniGame", SceneManager.GetActiveScene().name);

@@ -7,11 +7,11 @@ using Xunit;
 
 public class ScreensTests
 {
-	/// <summary>The menu, past the first-start canvas.</summary>
-	static void Menu (bool keepPrefs = false)
+	/// <summary>The menu, past the first-start canvas; false if that canvas had no button to close.</summary>
+	internal static bool Menu (bool keepPrefs = false)
 	{
 		Host.Start("directLoad", keepPrefs);
-		Host.Click("FirstStartDone");
+		return Host.Click("FirstStartDone");
 	}
 
 	static string Shown (string text)
