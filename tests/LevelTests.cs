@@ -121,10 +121,10 @@ public class LevelTests
 		Assert.Equal("1/5", Shown.Text("body"));
 		Assert.Equal(0.3f / 1.1f, moveHead.instance.timePerSlot, 4);
 		Assert.Equal(new[] { "speedup" }, staticAnimatorTrigger.myAnimator.triggers);
-		// The tail that stays still ends the round.
-		Host.Key(KeyCode.DownArrow);
+		// The tail left right behind the head is untagged, so a turn goes on.
+		Host.Key(KeyCode.RightArrow);
 		Host.Wait(0.5f);
-		Assert.True(Gameovermanager.gameover);
+		Assert.False(Gameovermanager.gameover);
 		// The cut segments stop counting once they are gone.
 		Host.Wait(2.5f);
 		Assert.Equal(Object.FindObjectsOfType<BodyCounter>().Count(b => b.countMe), BodyCounter.bodyCount);

@@ -170,15 +170,15 @@ public class moveBody : MonoBehaviour {
 
 	/// <summary>
 	/// Destroys every element after this one, tail end first, and returns the last element of the
-	/// chain. That last element is neither flagged nor destroyed, and keeps its tag.
+	/// chain. That last element is neither flagged nor destroyed, only untagged.
 	/// </summary>
 	public moveBody destroyFollowingBodies (bool randomDesintegration = false)
 	{
-		if (nextBodyElement == null) {
-			return this;
-		}
 		if (col != null) {
 			col.gameObject.tag = "Untagged";
+		}
+		if (nextBodyElement == null) {
+			return this;
 		}
 		wasDestroyed = true;
 		moveBody returnMB = nextBodyElement.destroyFollowingBodies (randomDesintegration);
