@@ -37,14 +37,23 @@ public class ExtrasTests
 		Assert.InRange(eased, 0.01f, 0.95f);
 		Engine.Run(2);
 		Assert.True(stick.axis.magnitude < 0.001f);
+
+		// A finger other than the last stored one takes the stick too.
+		Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(500, 500), phase = TouchPhase.Began });
+		Engine.Frame();
+		Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(580, 560), phase = TouchPhase.Moved });
+		Engine.Frame();
+		Assert.True(stick.ActiveTouch);
+		Assert.Equal(0.8f, stick.axis.x, 3);
+		Input.SetTouches();
 		Assert.Empty(Engine.exceptions);
 	}
 
-	static GameObject MeshObject (string name)
+	static GameObject MeshObject (string name, float x = 0)
 	{
 		var go = new GameObject(name);
 		var child = Build.Obj("Mesh", go.transform);
-		var mesh = new Mesh { vertices = new[] { new Vector3(-1, 0, -2), new Vector3(1, 0, -2), new Vector3(-1, 0, 2), new Vector3(1, 0, 2) },
+		var mesh = new Mesh { vertices = new[] { new Vector3(x - 1, 0, -2), new Vector3(x + 1, 0, -2), new Vector3(x - 1, 0, 2), new Vector3(x + 1, 0, 2) },
 			uv = new Vector2[4], triangles = new[] { 0, 2, 1, 1, 2, 3 } };
 		mesh.RecalculateBounds();
 		child.AddComponent<MeshFilter>().sharedMesh = mesh;
@@ -69,7 +78,9 @@ public class ExtrasTests
 		bend.doBend(-1);
 		Vector3[] left = filters[1].mesh.vertices;
 		Assert.NotEqual(straight, right);
-		Assert.Equal(right, left);
+		// Bent the other way: the mirror image, each vertex in its mirrored vertex's place.
+		for (int i = 0; i < 4; i++)
+			Assert.True(new Vector3(-right[i].x, right[i].y, right[i].z) == left[i ^ 1]);
 		Assert.True(new Vector3(-6.5f, 0, 0) == filters[1].transform.localPosition);
 		bend.doBend(0);
 		Assert.Equal(straight, filters[1].mesh.vertices);
@@ -80,7 +91,8 @@ public class ExtrasTests
 	public void BezierDeformMeshFollowsItsHandlesCurveAndSetsUpTheBones ()
 	{
 		Fresh();
-		var go = MeshObject("Deformed");
+		// Off the origin: the bent mesh keeps its offset from its centre.
+		var go = MeshObject("Deformed", 3);
 		go.GetComponentInChildren<MeshFilter>().gameObject.AddComponent<SkinnedMeshRenderer>();
 		var h1 = Build.Add<bezierMesh3dHandle>(Build.Obj("p12", null, new Vector3(0, 0, 10)));
 		var h2 = Build.Add<bezierMesh3dHandle>(Build.Obj("p23", null, new Vector3(0, 0, -10)));
@@ -93,6 +105,8 @@ public class ExtrasTests
 		// The vertices at z = -2 go to the curve's start (p23.p1), those at z = 2 to its end (p12.p1).
 		Assert.Equal(-10f, target.mesh.vertices[0].z, 3);
 		Assert.Equal(10f, target.mesh.vertices[3].z, 3);
+		Assert.Equal(-1f, target.mesh.vertices[0].x, 3);
+		Assert.Equal(1f, target.mesh.vertices[3].x, 3);
 
 		deform.doBoneStuff = true;
 		Engine.Frame();
@@ -200,9 +214,12 @@ public class ExtrasTests
 		Assert.Equal(0, coins._cState.__numberReached);
 
 		var distance = Challenge<challenge_DriveDistance>(true);
+		Animator animator = Build.Add<Animator>(Build.Obj("ChallengeAnimator"));
+		distance._cState.Anim.challengesAnimator = animator;
 		distance.DistanceIncrease();
 		distance.DistanceIncrease();
 		Assert.True(distance._cState.isCompleted);
+		Assert.True(animator.bools["finished"]);
 		Assert.Equal("2/2", distance._challengeProgressTexts.challengeProgressValue.text);
 
 		var powerups = Challenge<challenge_Powerups>(true);
@@ -213,6 +230,13 @@ public class ExtrasTests
 		Assert.Equal(1, powerups._cState.__numberReached);
 		powerups.boosted(); powerups.timeslowed(); powerups.bombed();
 		Assert.True(powerups._cState.isCompleted);
+		Assert.Empty(Engine.exceptions);
+
+		// With a revenue manager, a challenge without a base text still counts and shows.
+		var eat = Challenge<challenge_eat>(false);
+		Build.Add<challenge_RevenueManager>(Build.Obj("ChallengeRevenue"));
+		eat.setActive();
+		Engine.Frame();
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -53,6 +53,23 @@ public class LevelTests
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void ATouchOnAButtonTurnsTheHeadWhateverItsFinger ()
+	{
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetInt("ControlSheme", 1);
+		Host.Start("Level1", true);
+		Host.Key(KeyCode.UpArrow);
+		Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(880, 200), phase = TouchPhase.Began });
+		Engine.Frame();
+		Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(880, 200), phase = TouchPhase.Stationary });
+		Engine.Frame();
+		Input.SetTouches();
+		Host.Wait(0.5f);
+		Assert.EndsWith("direction (1, 0)", Head());
+		Assert.Empty(Engine.exceptions);
+	}
+
 	/// <summary>Swipe with a break takes one turn a drag; without a break (4) a drag that goes on turns again.</summary>
 	[Theory]
 	[InlineData(0, "direction (1, 0)")]
@@ -105,6 +122,25 @@ public class LevelTests
 		Vector3 cell = moveHead.instance.oldPosition;
 		for (moveBody b = moveHead.instance.firstBodyElement; b != null; b = b.nextBodyElement, cell -= Vector3.forward)
 			Assert.Equal(cell, b.oldPosition);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void OneTwoTwoPutsTheSecondPartBehindTheFrontLinkedBothWays ()
+	{
+		Host.Start("Level1");
+		headBasedConfiguration head = preGameManager.selectedObject.GetComponent<headBasedConfiguration>();
+		head.bodyParts = new[] { head.bodyParts[0], head.bodyParts[0] };
+		bodyPartManager.instance.spawnOrder = bodyPartManager.bodySpawnOrder.OneTwoTwo;
+		Host.Wait(0.5f);
+		FoodAt(0, 0, 2);
+		int bodies = BodyCounter.bodyCount;
+		Host.Key(KeyCode.UpArrow);
+		Host.Wait(1);
+		Assert.Equal(bodies + 1, BodyCounter.bodyCount);
+		moveBody front = moveHead.instance.firstBodyElement;
+		Assert.True(front.nextBodyElement.prevBodyElement == front);
+		Assert.True(front.nextBodyElement.nextBodyElement.prevBodyElement == front.nextBodyElement);
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -214,6 +214,26 @@ public class RoundTests
 	}
 
 	[Fact]
+	public void TheOverallScoreCountsEachRoundOnce ()
+	{
+		Host.Start("Level1");
+		At(Food, 0, 1);
+		Host.Key(KeyCode.UpArrow);
+		Host.Wait(3);
+		Assert.True(Gameovermanager.gameover);
+		int total = SecurePlayerPrefs.GetInt("LevelProgress_Level1_Overallscore", true);
+		Assert.True(total > 0);
+		// A round without points adds nothing.
+		Assert.True(Host.Click("retry"));
+		Host.Wait(0.5f);
+		Host.Key(KeyCode.RightArrow);
+		Host.Wait(2);
+		Assert.True(Gameovermanager.gameover);
+		Assert.Equal(total, SecurePlayerPrefs.GetInt("LevelProgress_Level1_Overallscore", true));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void TheActiveDailyChallengeCountsShowsAndPaysAtGameover ()
 	{
 		Host.Start("Level1");

@@ -169,12 +169,48 @@ public class ScreensTests
 	}
 
 	[Fact]
+	public void MusicWithOneSongFadesItBackInAtItsEnd ()
+	{
+		Engine.Reset();
+		GameObject music = new GameObject("Music");
+		AudioSource song = music.AddComponent<AudioSource>();
+		song.clip = AudioClip.Create("Song", 10);
+		MusicPlayer player = music.AddComponent<MusicPlayer>();
+		player._audioSources = new[] { song };
+		typeof(MusicPlayer).GetField("fadeDuration", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(player, 2f);
+		Engine.Run(12);
+		Assert.True(song.isPlaying);
+		Assert.Equal(1f, song.volume);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ResolutionInPcModeStepsBackFromEitherEndOfTheSystemList ()
+	{
+		Engine.Reset();
+		Screen.resolutions = new[] { new Resolution { width = 800, height = 600 }, new Resolution { width = 1280, height = 720 }, new Resolution { width = 1920, height = 1080 } };
+		Dropdown list = new GameObject("Resolutions").AddComponent<Dropdown>();
+		resolutionManager resolution = new GameObject("Settings").AddComponent<resolutionManager>();
+		resolution.uniResolutions = new resolutionManager.uniResolution[0];
+		resolution.actualResMode = resolutionManager.modes.modePcSystem;
+		resolution.SystemResolutionSelector = list;
+		list.onValueChanged.AddListener(resolution.dropDownSelectResolution);
+		Engine.Frame();
+		for (int i = 0; i < 4; i++) resolution.nextHigherResolution();
+		resolution.nextLowerResolution();
+		Assert.Equal(1280, Screen.width);
+		for (int i = 0; i < 4; i++) resolution.nextLowerResolution();
+		resolution.nextHigherResolution();
+		Assert.Equal(1280, Screen.width);
+	}
+
+	[Fact]
 	public void FeedbackAndRateOpenTheMailAndStoreAddresses ()
 	{
 		Menu();
 		Host.Click("Feedback");
 		Host.Click("Rate");
-		Assert.Equal(new[] { "mailto:support@studio.example?subject=Hungry%20Eaters%20Feedback&body=Hi%2C", "market://details?id=com.studio.example.snake" }, Application.openedURLs);
+		Assert.Equal(new[] { "mailto:support@studio.example?subject=Hungry%20Eaters%20Feedback&body=Hi%2C", "https://play.google.com/store/apps/details?id=com.studio.example.snake" }, Application.openedURLs);
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -226,6 +262,8 @@ public class ScreensTests
 	public void AchievementStagePaysARewardThatTheNotifierCountsAndClaimCredits ()
 	{
 		Host.Start("Intro");
+		// Inactive as the menu loads, the screen is shown there all the same.
+		GameObject.FindGameObjectWithTag("AchievmentsCanvas").SetActive(false);
 		Load("directLoad");
 		Host.Click("FirstStartDone");
 		achievement_Play_Rounds.static_addAchievementValue(12);

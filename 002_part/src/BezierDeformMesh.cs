@@ -106,14 +106,14 @@ public class BezierDeformMesh : MonoBehaviour {
 			case 1:
 
 				// Each vertex's z, normalised over the bounds to 0..1, picks the curve point it
-				// moves to. Its x and y keep an offset of vertex minus twice the centre. Example:
+				// moves to. Its x and y keep their offset from the centre. Example:
 				// minZ -1, sizeZ 2 and z 0 give f 0.5.
 				float minZ = mesh.bounds.min.z;
 				float sizeZ = mesh.bounds.size.z;
 				Vector3 c = mesh.bounds.center;
 				for(int i = 0; i<vertices.Length;i++){
 					float f = (vertices[i].z-minZ)/sizeZ;
-					Vector3 pd = vertices[i]-2f*c;
+					Vector3 pd = vertices[i]-c;
 					pd.z=0;
 					pd += bz.GetPoint(pts,f);
 					vertices[i] = pd;

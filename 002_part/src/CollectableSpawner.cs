@@ -63,7 +63,7 @@ public class CollectableSpawner : MonoBehaviour {
         if (!Gameovermanager.gameover)
         {
 
-            if (spawnRanges != null)
+            if (spawnRanges != null && spawnRanges.Length > 0)
             {
                 int which = Random.Range(0, spawnRanges.Length);
 

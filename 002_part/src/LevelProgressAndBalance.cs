@@ -489,7 +489,8 @@ public class LevelProgressAndBalance : MonoBehaviour {
         static_Star_Collectible = SecurePlayerPrefs.GetBool(lvlKey + "star_col", true);
         static_Star_OverallScore = SecurePlayerPrefs.GetBool(lvlKey + "star_oa_score", true);
         static_Star_Snakes = SecurePlayerPrefs.GetBool(lvlKey + "star_snakes", true);
-        static_ActScore = SecurePlayerPrefs.GetInt(lvlKey + "_ActScore", true);
+        // A new run starts at zero: the stored overall score already holds the last run.
+        static_ActScore = 0;
         static_Overallscore = SecurePlayerPrefs.GetInt(lvlKey + "_Overallscore", true);
     }
 

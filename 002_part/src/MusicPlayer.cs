@@ -104,9 +104,9 @@ public class MusicPlayer : MonoBehaviour
 
             if (isFading)
             {
-                // On a replay, lastSource and actualSource are the same source, so only the
-                // fade-in is applied.
-                if (loopSong == false)
+                // On a replay, or a next song with a single source, lastSource and actualSource are
+                // the same source, so only the fade-in is applied.
+                if (lastSource != actualSource)
                     lastSource.volume -= fadeSpeed;
 
                 actualSource.volume += fadeSpeed;
@@ -116,8 +116,11 @@ public class MusicPlayer : MonoBehaviour
                 {
                     if (loopSong == false)
                     {
-                        lastSource.volume = 0.0f;
-                        lastSource.Stop();
+                        if (lastSource != actualSource)
+                        {
+                            lastSource.volume = 0.0f;
+                            lastSource.Stop();
+                        }
                         loopSong = loopSongShadowReload; //set back to start value
                     }
                     actualSource.volume = maxVolume;

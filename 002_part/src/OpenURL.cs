@@ -17,10 +17,18 @@ public class OpenURL : MonoBehaviour {
 
   
 	/// <summary>
-	/// Opens and_url whatever the platform.
+	/// Opens the url of the platform the game was built for.
 	/// </summary>
 	public void loadurl()
 	{
+#if UNITY_IOS
+		Application.OpenURL(ios_url);
+#elif UNITY_WP8
+		Application.OpenURL(wp8_url);
+#elif UNITY_ANDROID
 		Application.OpenURL(and_url);
+#else
+		Application.OpenURL(else_url);
+#endif
 	}
 }

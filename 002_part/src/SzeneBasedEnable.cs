@@ -5,14 +5,15 @@ public class SzeneBasedEnable : MonoBehaviour {
 
     public GameObject __toEnableGameobject;
     public string toEnableTag = "AchievmentsCanvas";
-    // Hidden on leaving the scene, the object is inactive, which the tag search does not find.
-    private static GameObject hiddenGameobject;
 
     // Use this for initialization
     void Awake()
     {
         __toEnableGameobject = GameObject.FindGameObjectWithTag(toEnableTag);
-        if (__toEnableGameobject == null) __toEnableGameobject = hiddenGameobject;
+        // The tag search finds only active objects; an inactive one is looked for among all.
+        if (__toEnableGameobject == null)
+            foreach (GameObject go in FindObjectsOfType<GameObject>(true))
+                if (go.tag == toEnableTag) __toEnableGameobject = go;
 
         if (__toEnableGameobject != null)
         {
@@ -27,7 +28,6 @@ public class SzeneBasedEnable : MonoBehaviour {
         if (__toEnableGameobject != null)
         {
             __toEnableGameobject.SetActive(false);
-            hiddenGameobject = __toEnableGameobject;
         }
 
     }

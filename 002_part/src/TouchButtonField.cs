@@ -156,6 +156,7 @@ public class TouchButtonField : MonoBehaviour
 					{
 						ActiveTouch = true;
 						ActiveTouchID = Input.GetTouch(i).fingerId;
+						ActiveIDFound = true;
 						doClick();
 					}
 				}

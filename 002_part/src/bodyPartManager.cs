@@ -269,7 +269,7 @@ public class bodyPartManager : MonoBehaviour
                     mh.firstBodyElement.nextBodyElement = elem.GetComponent<moveBody>();
                     moveBody newHead = elem.GetComponent<moveBody>();
                     newHead.nextBodyElement = oldhead;
-                    mh.firstBodyElement.nextBodyElement.prevBodyElement = null;
+                    mh.firstBodyElement.nextBodyElement.prevBodyElement = mh.firstBodyElement;
                     mh.firstBodyElement.nextBodyElement.nextBodyElement.prevBodyElement = mh.firstBodyElement.nextBodyElement;
                     mh.firstBodyElement.nextBodyElement.head = mh;
                     newHead.gameObject.SetActive(false);

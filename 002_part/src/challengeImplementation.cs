@@ -351,7 +351,7 @@ public class challengeImplementation : MonoBehaviour {
                 _challengeProgressTexts.challengeNameText.text = _challengeProgressTexts.translatedBaseText.text;
             }
 
-            if (challenge_RevenueManager.instance != null && _cState.active)
+            if (challenge_RevenueManager.instance != null && _cState.active && _challengeProgressTexts.translatedBaseText != null)
             {
                 challenge_RevenueManager.instance.setAchievement_Text(_challengeProgressTexts.translatedBaseText.text);
             }
@@ -370,7 +370,8 @@ public class challengeImplementation : MonoBehaviour {
         if (challenge_RevenueManager.instance != null && _cState.active)
         {
             
-            challenge_RevenueManager.instance.setAchievement_Text(_challengeProgressTexts.translatedBaseText.text);
+            if (_challengeProgressTexts.translatedBaseText != null)
+                challenge_RevenueManager.instance.setAchievement_Text(_challengeProgressTexts.translatedBaseText.text);
             challenge_RevenueManager.instance.setAchievement_Value(Mathf.RoundToInt(_cState.__numberReached).ToString() + "/" + Mathf.RoundToInt(_cState.numberToReach).ToString());
             challenge_RevenueManager.instance.setAchievement_RevenueValue(_cState.rewardValue);
         }
@@ -419,7 +420,7 @@ public class challengeImplementation : MonoBehaviour {
                 _cState.completionStatus = 1f;
                 if (!_cState.isCompleted) {
                     if (_cState.Anim.challengesAnimator != null) {
-                        _cState.Anim.challengesAnimator.SetTrigger(_cState.Anim.finishedBool);
+                        _cState.Anim.challengesAnimator.SetBool(_cState.Anim.finishedBool, true);
                     }
                 }
                

@@ -34,6 +34,8 @@ public class lotterieManager : MonoBehaviour {
     public bool __testLotterieLoop;
 
     public xpLevelAbilityButtonManager buttonManager;
+    // Keeps the start button off from a spin's start until the next lottery is enabled.
+    private bool lotterieRunning;
 
     // Use this for initialization
     void Start () {
@@ -93,6 +95,7 @@ public class lotterieManager : MonoBehaviour {
         // are available.
         if (CoinBank.withdrawCoins(lotterieCosts) || __testLotterieLoop)
         {
+            lotterieRunning = true;
             ps.startLotterie();
             actCoins = CoinBank.getCoinsNoEncryption();
             actualizeUI();
@@ -112,6 +115,7 @@ public class lotterieManager : MonoBehaviour {
     /// </summary>
     public void startFreeLotterie()
     {
+        lotterieRunning = true;
         ps.startLotterie();
         actCoins = CoinBank.getCoinsNoEncryption();
         actualizeUI();
@@ -122,7 +126,7 @@ public class lotterieManager : MonoBehaviour {
 
     void actualizeUI()
     {
-        if (actCoins >= lotterieCosts)
+        if (actCoins >= lotterieCosts && !lotterieRunning)
         {
             startLotterieButton.interactable = true;
             setButtonAnimator(true);
@@ -274,6 +278,7 @@ public class lotterieManager : MonoBehaviour {
 
     void enableNextLotterie()
     {
+        lotterieRunning = false;
         actualizeUI();
         setButtonStateWhileLotterie(true);
         if (__testLotterieLoop)

@@ -108,12 +108,12 @@ public class meshBend : MonoBehaviour
                 float boundsZ = mesh.bounds.size.z;
                 for (int i = 0; i < vertices.Length; i++)
                 {
-                    // The Lerp ends are mirrored from direction 1; with fromPosition 0.5 both give
-                    // xPos 0.
+                    // The Lerp ends and the angle are mirrored from direction 1; with fromPosition
+                    // 0.5 both give xPos 0.
                     float xPos = Mathf.Lerp(-boundsZ / 2, boundsZ / 2, fromPosition);
                     float z = vertices[i].z + xPos;
 
-                    float a = -rotate / 2 * (z / boundsZ);
+                    float a = rotate / 2 * (z / boundsZ);
                     z -= (2 * vertices[i].x) * Mathf.Cos((90 - a) * Mathf.Deg2Rad);
                     vertices[i].x += z * Mathf.Sin(a * Mathf.Deg2Rad);
                     vertices[i].z = z * Mathf.Cos(a * Mathf.Deg2Rad) - xPos;

@@ -648,11 +648,11 @@ public class moveBody : MonoBehaviour {
 		if (nextBodyElement != null) {
 			nextBodyElement.stall (ptsPerQuad);
 			nextBodyElement.cyclesToStall = 0;
+			// Born first: the new element is inactive until then, and its collider wouldn't be found.
+			nextBodyElement.getBorn (ptsPerQuad + 1);	//+1 because the second body element will be one cycle late
 			Collider cool = nextBodyElement.gameObject.GetComponentInChildren<BoxCollider>();
 			cool.gameObject.transform.position = C.transform.position;
 			cool.gameObject.transform.rotation = C.transform.rotation;
-
-			nextBodyElement.getBorn (ptsPerQuad + 1);	//+1 because the second body element will be one cycle late
 
 			nextBodyElement.initialize ();
 			nextBodyElement.tail = tail;

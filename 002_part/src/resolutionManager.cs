@@ -148,7 +148,10 @@ public class resolutionManager : MonoBehaviour
             rind = __actualResolutionIndex;
             // Clamped at the last system resolution, with no wrap-around, unlike mobile mode.
             if (rind > (nrOfSystemResolutions - 1))
+            {
                 rind = (nrOfSystemResolutions - 1);
+                __actualResolutionIndex = rind;
+            }
 
             SystemResolutionSelector.value = rind;
         }
@@ -180,7 +183,10 @@ public class resolutionManager : MonoBehaviour
             __actualResolutionIndex--;
             rind = __actualResolutionIndex;
             if (rind < 0)
+            {
                 rind = 0;
+                __actualResolutionIndex = rind;
+            }
 
             SystemResolutionSelector.value = rind;
         }

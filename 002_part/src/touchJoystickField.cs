@@ -142,6 +142,7 @@ public class touchJoystickField : MonoBehaviour
 				{
 					ActiveTouch = true;
 					ActiveTouchID = Input.GetTouch(i).fingerId;
+					ActiveIDFound = true;
 					doClick();
 				}
 			}

@@ -78,7 +78,6 @@ public static partial class Scenes
 		// The menu's one coin figure: the lottery shows the bank's coins and follows them.
 		lotterie.coinValue = Build.Text("coins", canvas);
 		lotterie.ButtonsToDeaktWhileLotterie = new[] { play, level2, miniGame, buy };
-		lotterie.objectsToDeaktWhileLotterie = new[] { lotterieButton.gameObject };
 		lotterie.buttonAnim = Build.Add<Animator>(lotterieButton.gameObject);
 		lotterie.fxOnUnlock = Build.Add<ParticleSystem>(Build.Obj("fxOnUnlock"));
 		lotterie.fxOnFail = Build.Add<ParticleSystem>(Build.Obj("fxOnFail"));

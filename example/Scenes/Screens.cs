@@ -67,7 +67,11 @@ public static partial class Scenes
 
 		GameObject links = Build.Canvas("Links");
 		Build.Button("Feedback", links.transform, Build.Add<Email>(links).SendEmail);
-		Build.Button("Rate", links.transform, Build.Add<OpenURL>(links, o => o.and_url = "market://details?id=com.studio.example.snake").loadurl);
+		Build.Button("Rate", links.transform, Build.Add<OpenURL>(links, o =>
+		{
+			o.and_url = "market://details?id=com.studio.example.snake";
+			o.else_url = "https://play.google.com/store/apps/details?id=com.studio.example.snake";
+		}).loadurl);
 
 		GameObject xp = Build.Canvas("XpBar");
 		XpBarControl bar = Build.Add<XpBarControl>(xp, x =>

@@ -192,6 +192,9 @@ namespace UnityEngine
 		public readonly List<string> triggers = new List<string>();
 		public bool isInitialized { get { return gameObject != null && gameObject.activeInHierarchy; } }
 		public void SetTrigger (string name) { triggers.Add(name); }
+		/// <summary>The bools set on this animator.</summary>
+		public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		public void SetBool (string name, bool value) { bools[name] = value; }
 	}
 
 	public class Animation : Behaviour { }

@@ -45,12 +45,12 @@ namespace UnityEngine
 		}
 
 		public static T FindObjectOfType<T> () where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-		public static T[] FindObjectsOfType<T> () where T : Object
+		public static T[] FindObjectsOfType<T> (bool includeInactive = false) where T : Object
 		{
 			var found = new List<T>();
 			foreach (GameObject go in Engine.SceneObjects())
 			{
-				if (!go.activeInHierarchy) continue;
+				if (!includeInactive && !go.activeInHierarchy) continue;
 				if (go is T g) found.Add(g);
 				foreach (Component c in go.components) if (c is T t) found.Add(t);
 			}

@@ -61,6 +61,7 @@ namespace UnityEngine
 		public static void PressMouse (int button, Vector2 at) { mousePosition = at; mouseHeld[button] = true; mouseDown[button] = true; }
 		public static void MoveMouse (Vector2 to) { mousePosition = to; }
 		public static void ReleaseMouse (int button) { if (mouseHeld[button]) { mouseHeld[button] = false; mouseUp[button] = true; } }
+		public static void SetTouches (params Touch[] touches) { touchList = new List<Touch>(touches); }
 
 		public static bool GetKey (KeyCode k) { return held.Contains(k); }
 		public static bool GetKeyDown (KeyCode k) { return down.Contains(k); }
