@@ -58,7 +58,7 @@ public class BezierDeformMesh : MonoBehaviour {
 		if(!initialized){
 			originalMesh = gameObject.GetComponentInChildren<MeshFilter>();
 
-			GameObject go = Instantiate(originalMesh.gameObject) as GameObject;
+			GameObject go = Instantiate(originalMesh.gameObject);
 			go.transform.SetParent(gameObject.transform);
 			go.transform.localScale = new Vector3(1f,1f,1f);
 			go.transform.localPosition = new Vector3(0,0,0);

@@ -351,7 +351,7 @@ public class MiniGameController : MonoBehaviour
         // gives local (0,0,3).
         Vector3 worldSpawnPosition = startPosition.transform.TransformPoint( bodySpawnDeltaPosition * elementIndex);
 
-        GameObject aux = Instantiate(element) as GameObject;
+        GameObject aux = Instantiate(element);
 
         aux.transform.position = worldSpawnPosition;
         aux.transform.LookAt( startPosition.transform.position);
