@@ -116,7 +116,7 @@ public class massSwipe : MonoBehaviour {
                         // the nearest whole step, closing 5% of the gap per step at 0.05.
                         swipeSpeed = Vector3.Lerp(swipeSpeed, Vector3.zero, damping);
                         incrementedPosition += swipeSpeed * scaleFactor * hapticScaleFactor;
-                        incrementedPosition.x = Mathf.Lerp(incrementedPosition.x, (float)Mathf.RoundToInt(incrementedPosition.x), lerpToInt);
+                        incrementedPosition.x = Mathf.Lerp(incrementedPosition.x, Mathf.RoundToInt(incrementedPosition.x), lerpToInt);
                     }
                 }
                 else
@@ -167,7 +167,7 @@ public class massSwipe : MonoBehaviour {
 
             if (!noFrictionWhileRandom)
             {
-                incrementedPosition.x = Mathf.Lerp(incrementedPosition.x, (float)Mathf.RoundToInt(incrementedPosition.x), lerpToInt);
+                incrementedPosition.x = Mathf.Lerp(incrementedPosition.x, Mathf.RoundToInt(incrementedPosition.x), lerpToInt);
             }
             incrementedPosition.x = ps.setOffset_dirChange(incrementedPosition.x);
             // A stable selection ends the spin only on an unlockable character. Otherwise a free
