@@ -99,8 +99,7 @@ public class ingameAchievement : MonoBehaviour {
 	private void updateAchievementSlider(){
 		achivementSlider.maxValue = 1f;
 		// Fraction of stages reached, from 0 to 1. For example, 2 of 5 gives 0.4.
-		float f = (float)(__actualAchievementLevelsReached) / (float)(achievementStages);
-		achivementSlider.value = f;
+		achivementSlider.value = (float)(__actualAchievementLevelsReached) / (float)(achievementStages);
 	}
 
 	// Update is called once per frame

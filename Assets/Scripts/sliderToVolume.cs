@@ -9,11 +9,9 @@ public class sliderToVolume : MonoBehaviour {
 	//Changes the global volume - controlled by slider in the options menu
 	public void setVolume(float value)
 	{
-		float new_value = 0;
 		// Scales the value for AudioListener.volume, e.g. 50 on a slider with maxValue 100 gives
 		// 0.5.
-		new_value = value/(volumeSlider.maxValue);
-		AudioListener.volume = new_value;
+		AudioListener.volume = value/(volumeSlider.maxValue);
 	}
 
 
