@@ -88,7 +88,7 @@ public class SwitchThroug_Prefs : MonoBehaviour {
         __actualOption = __actualOption - 1;
         if (__actualOption < 0)
         {
-            __actualOption = optionLen - 1; ;
+            __actualOption = optionLen - 1;
         }
         saveActualOption();
         actualizeUI();

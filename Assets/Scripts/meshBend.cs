@@ -96,7 +96,7 @@ public class meshBend : MonoBehaviour
 
                 }
 
-                targetMesh.gameObject.transform.localPosition = new Vector3(-6.5f, 0, 0); ;
+                targetMesh.gameObject.transform.localPosition = new Vector3(-6.5f, 0, 0);
 
             }
 
@@ -119,7 +119,7 @@ public class meshBend : MonoBehaviour
                     vertices[i].z = z * Mathf.Cos(a * Mathf.Deg2Rad) - xPos;
                 }
 
-                targetMesh.gameObject.transform.localPosition = new Vector3(-6.5f, 0, 0); ;
+                targetMesh.gameObject.transform.localPosition = new Vector3(-6.5f, 0, 0);
 
             }
              
