@@ -63,8 +63,8 @@ public class CoinAndStuffSpawner : MonoBehaviour {
                 // An occupied position means nothing spawns this tick. There is no retry.
                 if (pM.isFreePosition(newRndPosition))
                 {
-                    int which2 = Random.Range(0, objectsToSpawn.Length);
-                    GameObject tmp = Instantiate(objectsToSpawn[which2]);
+                    int whichObject = Random.Range(0, objectsToSpawn.Length);
+                    GameObject tmp = Instantiate(objectsToSpawn[whichObject]);
                     tmp.transform.position = newRndPosition;
                     // Blocked so later spawns skip this position.
                     pM.blockPosition(newRndPosition);

@@ -25,12 +25,12 @@ public class challenge_powerUp3diff : challengeImplementation
     /// </summary>
     public static void Static_test()
     {
-        int num = 0;
-        if (colSlow) { num++; }
-        if (colDiet) { num++; }
-        if (colGlut) { num++; }
-        if (colPMult) { num++; }
-        if(num >= 3) { Static_addChVal(1); }
+        int collectedKinds = 0;
+        if (colSlow) { collectedKinds++; }
+        if (colDiet) { collectedKinds++; }
+        if (colGlut) { collectedKinds++; }
+        if (colPMult) { collectedKinds++; }
+        if(collectedKinds >= 3) { Static_addChVal(1); }
     }
 
     public void addChVal(float val)

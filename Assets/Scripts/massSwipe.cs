@@ -40,10 +40,10 @@ public class massSwipe : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        float delta = Screen.width;
+        float screenWidth = Screen.width;
         // The scale is negative, so dragging left moves forward. It also normalizes by screen
         // width. Example: at 1080 px width, a 540 px drag gives -0.5 before hapticScaleFactor.
-        scaleFactor = -1 / delta;
+        scaleFactor = -1 / screenWidth;
         
         
     }
@@ -58,7 +58,7 @@ public class massSwipe : MonoBehaviour {
     /// Runs every third FixedUpdate. The speed is the pixels moved over that window divided by 3,
     /// so 30 px gives 10 per step.
     /// </summary>
-    private void tenthOfFixedUpdate()
+    private void everyThirdFixedUpdate()
     {
         if (!randomActive && pressed && !movementBlocked && !movementBlocked2)
         {
@@ -78,7 +78,7 @@ public class massSwipe : MonoBehaviour {
         cnt++;
         if (cnt >= 3)
         {
-            tenthOfFixedUpdate();
+            everyThirdFixedUpdate();
             cnt = 0;
         }
         if (!randomActive)
@@ -270,8 +270,8 @@ public class massSwipe : MonoBehaviour {
         swipeSpeed.x = UnityEngine.Random.Range(lotterieRange, 2 * lotterieRange);
 
         // The integer Range excludes the upper bound, so this yields 0 or 1.
-        int daDi = UnityEngine.Random.Range(0, 2);
-        if (daDi == 0) swipeSpeed *= -1;
+        int direction = UnityEngine.Random.Range(0, 2);
+        if (direction == 0) swipeSpeed *= -1;
 
     }
 
