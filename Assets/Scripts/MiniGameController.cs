@@ -344,12 +344,12 @@ public class MiniGameController : MonoBehaviour
         
     }
 
-    public void spawnBody(GameObject element, GameObject startPosition, int elementIndex, int headIndex)
+    public void spawnBody(GameObject element, GameObject startPosition, int bodyIndex, int headIndex)
     {
 
         // Segment n sits at n times the delta in startPosition's space; delta (0,0,1) with n 3
         // gives local (0,0,3).
-        Vector3 worldSpawnPosition = startPosition.transform.TransformPoint( bodySpawnDeltaPosition * elementIndex);
+        Vector3 worldSpawnPosition = startPosition.transform.TransformPoint( bodySpawnDeltaPosition * bodyIndex);
 
         GameObject aux = Instantiate(element);
 

@@ -650,9 +650,9 @@ public class moveBody : MonoBehaviour {
 			nextBodyElement.cyclesToStall = 0;
 			// Born first: the new element is inactive until then, and its collider wouldn't be found.
 			nextBodyElement.getBorn (ptsPerQuad + 1);	//+1 because the second body element will be one cycle late
-			Collider cool = nextBodyElement.gameObject.GetComponentInChildren<BoxCollider>();
-			cool.gameObject.transform.position = C.transform.position;
-			cool.gameObject.transform.rotation = C.transform.rotation;
+			Collider nextCol = nextBodyElement.gameObject.GetComponentInChildren<BoxCollider>();
+			nextCol.gameObject.transform.position = C.transform.position;
+			nextCol.gameObject.transform.rotation = C.transform.rotation;
 
 			nextBodyElement.initialize ();
 			nextBodyElement.tail = tail;

@@ -141,8 +141,8 @@ public class moveHead : MonoBehaviour
 		firstBodyElement.cyclesToStall = 0;
 		// Born first: the new element is inactive until then, and its collider wouldn't be found.
 		firstBodyElement.getBorn(ptsPerQuad + 1);
-		Collider cool = firstBodyElement.gameObject.GetComponentInChildren<BoxCollider>();
-		cool.gameObject.transform.position = oldPosition;
+		Collider nextCol = firstBodyElement.gameObject.GetComponentInChildren<BoxCollider>();
+		nextCol.gameObject.transform.position = oldPosition;
 		firstBodyElement.initialize();
 		firstBodyElement.tail = tail;
 		moveBody next = firstBodyElement.nextBodyElement;
